@@ -1,0 +1,13 @@
+using System;
+using System.Runtime.CompilerServices;
+
+
+namespace A
+{
+    public class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(String str)
+        {
+        }
+    }
+}

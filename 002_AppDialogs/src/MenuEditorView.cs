@@ -1,0 +1,860 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using Jam.Shell;
+using Properties = branolix.FrontFace.TK.Configurator.Properties;
+
+namespace App.Dialogs
+{
+    /// <summary>
+    /// Logik zu Interaction für MenuEditorView.xaml
+    /// </summary>
+    public partial class MenuEditorView : System.Windows.Controls.UserControl, IBatchProcessor
+    {
+        private ConfigHost plugin;
+        private System.Resources.ResourceManager manager;
+        private string rootPath;
+
+        /// <summary>
+        /// MenuEditorView
+        /// </summary>
+        public MenuEditorView(ConfigHost plugin)
+        {
+            // The host supplies the selected UI and the AppList that are read on Loaded.
+            this.plugin = plugin;
+            this.InitializeComponent();
+            // Base name of the localized strings. GetString returns null for a key missing there,
+            // which would leave the message box text empty.
+            this.manager = new System.Resources.ResourceManager("FrontFace.TK.Configurator.Localization", this.GetType().Assembly);
+            // Settings of the selected UI are read on Loaded, not in the constructor; until then
+            // RootPath is unset.
+            this.Loaded += new System.Windows.RoutedEventHandler(Content_Loaded);
+            ((System.Windows.Forms.ListView)(this.shellView.ShellListView)).SelectedIndexChanged += new System.EventHandler(ShellListView_SelectedIndexChanged);
+        }
+
+        /// <summary>
+        /// Holds the menu root. After Loaded it is an absolute, normalized path. An empty value
+        /// makes the add and delete handlers return early.
+        /// </summary>
+        public string RootPath
+        {
+            get
+            {
+                return rootPath;
+            }
+            set
+            {
+                rootPath = value;
+            }
+        }
+
+        public string SelectedPath
+        {
+            get
+            {
+                return this.menuTreeView.SelectedPath;
+            }
+            set
+            {
+                // An unchanged path is not assigned again, so the tree is not asked to reselect
+                // the current folder.
+                if (value != this.menuTreeView.SelectedPath)
+                {
+                    this.menuTreeView.SelectedPath = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Selektionsänderung im Dateilistview
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void ShellListView_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Edit is enabled only for exactly one selected file whose lower-cased extension is
+            // one of the three handled by btnEditItem_Click; keep both lists in step.
+            if (this.shellView.ShellListView.SelectedFiles != null &&
+                this.shellView.ShellListView.SelectedFiles.Count == 1)
+            {
+                // GetExtension yields an empty string for a name without an extension, which
+                // matches none of the three values.
+                string selectedFileType = System.IO.Path.GetExtension(this.shellView.ShellListView.SelectedFiles[0]);
+                if (selectedFileType != null)
+                {
+                    if (selectedFileType.ToLower() == ResourceStrings.DecodeString(3590) ||
+                        selectedFileType.ToLower() == ResourceStrings.DecodeString(3599) ||
+                        selectedFileType.ToLower() == ResourceStrings.DecodeString(3608))
+                    {
+                        this.EditItemButton.IsEnabled = true;
+                        return;
+                    }
+                }
+            }
+            // No selection, several files or any other extension disable Edit.
+            this.EditItemButton.IsEnabled = false;
+        }
+
+        private void Content_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (this.plugin.SelectedUI != null)
+            {
+                RootPath = this.plugin.SelectedUI.Settings[ResourceStrings.DecodeString(3625)].GetValue<string>(null);
+
+                if (string.IsNullOrEmpty(RootPath))
+                {
+                    // This is the fallback when the selected UI has no menu path: the setting of
+                    // the first entry in AppList, with a default. AppList must hold at least one
+                    // entry.
+                    RootPath = plugin.AppList[0].UserSettings[ResourceStrings.DecodeString(3625)].GetValue<string>(ResourceStrings.DecodeString(3642));
+                }
+
+                // Relative paths and the default value are placed under CoreDirectory. The default
+                // is combined even when it is rooted.
+                if (!System.IO.Path.IsPathRooted(this.RootPath) || this.RootPath == ResourceStrings.DecodeString(3642))
+                {
+                    this.RootPath = System.IO.Path.Combine(SingleInstanceApp.CoreDirectory, this.RootPath);
+                }
+                // RootPath is compared with SelectedPath by plain string equality in many
+                // handlers, so it is normalized to a full path once here.
+                this.RootPath = System.IO.Path.GetFullPath(this.RootPath);
+            }
+
+            // The folder is created so the shell list and the tree always get an existing root.
+            if (!System.IO.Directory.Exists(this.RootPath))
+            {
+                System.IO.Directory.CreateDirectory(this.RootPath);
+            }
+            this.shellView.NavigateTo(RootPath);
+
+            this.menuTreeView.RootPath = RootPath;
+        }
+
+        /// <summary>
+        /// Hinzufügen eines Untermenüs
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnAddMenuItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(this.RootPath)) return;
+
+            string targetDirectory;
+            // New submenus go into the selected folder, or into the root when nothing is selected.
+            if (!string.IsNullOrEmpty(SelectedPath))
+            {
+                targetDirectory = SelectedPath;
+            }
+            else
+            {
+                targetDirectory = this.RootPath;
+            }
+
+            branolix.m.UI.MenuItem parent = branolix.m.UI.MenuItem.GetItem(targetDirectory, this.RootPath);
+            // GetItem returning null cancels the add.
+            if (parent == null) return;
+
+            ItemEditDialog managementDialog = new ItemEditDialog(parent.BackgroundColor, ViewKind.Text, false, "", "", false);
+            managementDialog.Owner = Window.GetWindow(this);
+            managementDialog.RootPath = targetDirectory;
+
+            if (!string.IsNullOrEmpty(SelectedPath))
+            {
+                managementDialog.RootPath = SelectedPath;
+            }
+            else
+            {
+                managementDialog.RootPath = this.RootPath;
+            }
+
+            bool? result = managementDialog.ShowDialog();
+            if (result == true)
+            {
+                string lastUsedLanguageFile = System.IO.Path.Combine(RootPath, branolix.m.UI.MenuItem.LANG_PATH);
+                // After OK, the item names in the target folder are refreshed.
+                branolix.m.UI.MenuItem.RefreshItemsNames(managementDialog.RootPath);
+            }
+        }
+
+        /// <summary>
+        /// Löschen eines Untermenüs
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnDeleteMenuItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(this.RootPath)) return;
+
+            // The root and an empty selection are never deleted.
+            if (this.SelectedPath != this.RootPath && !string.IsNullOrEmpty(this.SelectedPath))
+            {             
+                MessageBoxResult wizardResult = System.Windows.MessageBox.Show(Window.GetWindow(this), manager.GetString("SureToDeleteFolder"),
+                                                                               manager.GetString("Query"),
+                                                                               MessageBoxButton.YesNo,
+                                                                               MessageBoxImage.Warning);
+                if (wizardResult == MessageBoxResult.Yes)
+                {
+                    System.Exception deleteException = null;
+                    try
+                    {
+                        menuTreeView.StopFileWatcher();
+                        // With true, every subfolder and file is removed too. A failure part way
+                        // through can leave some of them already removed.
+                        System.IO.Directory.Delete(this.SelectedPath, true);
+                    }
+                    catch (System.Exception exception)
+                    {
+                        deleteException = exception;
+                        MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), deleteException.Message,
+                                                                                              manager.GetString("Exception"),
+                                                                                              MessageBoxButton.OK,
+                                                                                              MessageBoxImage.Error);
+                    }
+                }
+
+            }
+        }
+
+        /// <summary>
+        /// Hinzufügen einer Datei
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnAddItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(this.shellView.ShellListView.Path)) return;
+
+            AddItemDialog newPluginDialog = new AddItemDialog();
+            newPluginDialog.Owner = Window.GetWindow(this);
+            bool? wizardResult = newPluginDialog.ShowDialog();
+            if (wizardResult == true)
+            {
+                ContentKind pluginType = (newPluginDialog.lbTypeSelection.SelectedItem as TemplateEntry).Type;
+
+                IEnumerable<string> availableFiles = System.IO.Directory.EnumerateFiles(this.SelectedPath, "*.*");
+
+                string validExtensions = ResourceStrings.DecodeString(3732);
+                string validImageExtensions = ResourceStrings.DecodeString(3994);
+
+                bool availableFileFound = false;
+                if (pluginType == ContentKind.Unknown)
+                {
+                    // Contains on the extension list is a case-sensitive substring test. A file
+                    // without an extension gives an empty string, which Contains always matches,
+                    // so such a file counts as existing content. Two fixed file names are excluded
+                    // after lower-casing.
+                    availableFileFound = availableFiles.Where(file => validImageExtensions.Contains(System.IO.Path.GetExtension(file)) &&
+                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2086) &&
+                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2105)).Any();
+                }
+                else
+                {
+                    availableFileFound = availableFiles.Where(file => validExtensions.Contains(System.IO.Path.GetExtension(file)) &&
+                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2086) &&
+                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2105)).Any();
+                }
+
+                // When matching content already exists, only this notice appears and nothing is
+                // added, whichever button is pressed.
+                if (availableFileFound)
+                {
+                    MessageBoxResult wizardResult2 = System.Windows.MessageBox.Show(Window.GetWindow(this), manager.GetString("FilesInFolder"),
+                                                                                    manager.GetString("Info"),
+                                                                                    MessageBoxButton.OKCancel,
+                                                                                    MessageBoxImage.Information);
+                }
+                else if (pluginType == ContentKind.Xps ||
+                         pluginType == ContentKind.Unknown ||
+                         pluginType == ContentKind.Spreadsheet ||
+                         pluginType == ContentKind.Document)
+                {
+                    string filter_file_type = string.Empty;
+                    string filter_pattern = string.Empty;
+
+                    // Each kind remembers its own last folder. Unknown uses the image folder,
+                    // Document the video folder, Spreadsheet the XPS folder and Xps the HTML
+                    // folder. The setters below follow the same mapping.
+                    switch (pluginType)
+                    {
+                        case ContentKind.Unknown:
+                            filter_pattern = Properties.Settings.Default.LastUsedImageFolder;
+                            filter_file_type = string.Format(ResourceStrings.DecodeString(4276), manager.GetString("ImageFile"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            break;
+                        case ContentKind.Document:
+                            filter_pattern = Properties.Settings.Default.LastUsedVideoFolder;
+                            filter_file_type = string.Format(ResourceStrings.DecodeString(4399), manager.GetString("VideoFile"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            break;
+                        case ContentKind.Spreadsheet:
+                            filter_pattern = Properties.Settings.Default.LastUsedXPSFolder;
+                            filter_file_type = string.Format(ResourceStrings.DecodeString(4558), manager.GetString("XPSFileAlt"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            break;
+                        case ContentKind.Xps:
+                            filter_pattern = Properties.Settings.Default.LastUsedHTMLFolder;
+                            filter_file_type = string.Format(ResourceStrings.DecodeString(4616), manager.GetString("WebFile"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            break;
+                        default:
+                            break;
+                    }
+
+                    Microsoft.Win32.OpenFileDialog fileDialog = new Microsoft.Win32.OpenFileDialog();
+                    fileDialog.Multiselect = true;
+                    fileDialog.Filter = filter_file_type;
+
+                    // A remembered folder is used only while it still exists.
+                    if (!string.IsNullOrEmpty(filter_pattern) && System.IO.Directory.Exists(filter_pattern))
+                    {
+                        fileDialog.InitialDirectory = filter_pattern;
+                    }
+                    if (fileDialog.ShowDialog() == true)
+                    {
+                        // The folder of the first chosen file is remembered. Settings.Default is
+                        // changed but not saved here.
+                        if (fileDialog.FileNames.Length > 0)
+                        {
+                            switch (pluginType)
+                            {
+                                case ContentKind.Unknown:
+                                    Properties.Settings.Default.LastUsedImageFolder = System.IO.Path.GetDirectoryName(fileDialog.FileNames[0]);
+                                    break;
+                                case ContentKind.Document:
+                                    Properties.Settings.Default.LastUsedVideoFolder = System.IO.Path.GetDirectoryName(fileDialog.FileNames[0]);
+                                    break;
+                                case ContentKind.Spreadsheet:
+                                    Properties.Settings.Default.LastUsedXPSFolder = System.IO.Path.GetDirectoryName(fileDialog.FileNames[0]);
+                                    break;
+                                case ContentKind.Xps:
+                                    Properties.Settings.Default.LastUsedHTMLFolder = System.IO.Path.GetDirectoryName(fileDialog.FileNames[0]);
+                                    break;
+                                default:
+                                    break;
+                            }
+                        }
+
+                        // Each chosen file keeps its name in the folder shown in the shell list,
+                        // with Names[i] paired with Aliases[i]. Two files with the same name from
+                        // different folders map to the same target.
+                        string[] newFilenames = new string[fileDialog.FileNames.Length];
+                        for (int i = 0; i < newFilenames.Length; i++)
+                        {
+                            newFilenames[i] = System.IO.Path.Combine(this.shellView.ShellListView.Path, System.IO.Path.GetFileName(fileDialog.FileNames[i]));
+                        }
+
+                        try
+                        {
+                            ServiceDescriptor shellOperation = new ServiceDescriptor();
+                            shellOperation.Names = fileDialog.FileNames;
+                            shellOperation.Aliases = newFilenames;
+                            shellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
+                            shellOperation.Access = ServiceDescriptor.AccessLevel.Standard;
+                            bool operationResult = shellOperation.TryEnumerate();
+                        }
+                        catch (System.Exception exception)
+                        {
+                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                                                              manager.GetString("Exception"),
+                                                                                              MessageBoxButton.OK,
+                                                                                              MessageBoxImage.Error);
+                        }
+
+
+                    }
+                }
+                else if (pluginType == ContentKind.Presentation)
+                {
+                    UrlEntryDialog urlDialog = new UrlEntryDialog(false);
+                    urlDialog.Owner = Window.GetWindow(this);
+                    bool? urlDialogResult = urlDialog.ShowDialog();
+                    if (urlDialogResult == true)
+                    {
+                        // The URL is saved under a fixed file name in the selected menu folder.
+                        urlDialog.SaveUrlToFile(System.IO.Path.Combine(SelectedPath, ResourceStrings.DecodeString(4712)));
+                    }
+                }
+                else if (pluginType == ContentKind.Pdf)
+                {
+                    try
+                    {
+                        // The variables template is taken from the common application data folder
+                        // under a fixed name. If it is missing, only a warning is shown.
+                        string sourceName = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ResourceStrings.DecodeString(4735));
+
+                        if (!System.IO.File.Exists(sourceName))
+                        {
+                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), manager.GetString("ModVariablesFileNotFound"),
+                                                                                              manager.GetString("Query"),
+                                                                                              MessageBoxButton.OK,
+                                                                                              MessageBoxImage.Warning);
+                        }
+                        else
+                        {
+
+                            ServiceDescriptor varaiblesShellOperation = new ServiceDescriptor();
+                            varaiblesShellOperation.Names = new string[] { sourceName };
+                            // The target is a fixed name in the selected menu folder.
+                            varaiblesShellOperation.Aliases = new string[] { System.IO.Path.Combine(SelectedPath, ResourceStrings.DecodeString(4865)) };
+                            varaiblesShellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
+                            varaiblesShellOperation.Access = ServiceDescriptor.AccessLevel.Standard;
+                            bool variablesShellOperation = varaiblesShellOperation.TryEnumerate();
+                        }
+                    }
+                    catch (System.Exception exception)
+                    {
+                        MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                                                          manager.GetString("Exception"),
+                                                                                          MessageBoxButton.OK,
+                                                                                          MessageBoxImage.Error);
+                    }
+                }
+                else if (pluginType == ContentKind.Html)
+                {
+                    EditPluginDialog pluginSettingsDialog = new EditPluginDialog(false);
+                    pluginSettingsDialog.Owner = Window.GetWindow(this);
+                    bool? folderDialogResult = pluginSettingsDialog.ShowPluginPicker();
+                    if (folderDialogResult == true && pluginSettingsDialog.CurrentPlugin != null && pluginSettingsDialog.CurrentPluginInfo != null)
+                    {
+                        // The file is named after the chosen plugin. WriteAllText replaces an
+                        // existing file of the same name.
+                        string newPath = System.IO.Path.Combine(SelectedPath, string.Format("{0}.ini", pluginSettingsDialog.CurrentPluginInfo.Name));
+                        System.IO.File.WriteAllText(newPath, pluginSettingsDialog.CurrentPlugin.Parameters);
+                    }
+                }
+            }
+            
+        }
+
+
+        /// <summary>
+        /// Löschen der ausgewählten Dateien
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnDeleteItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (this.shellView.ShellListView.SelectedFiles != null)
+            {
+                // Every selected file is passed on; an empty selection gives an empty array.
+                string[] filenames = new string[this.shellView.ShellListView.SelectedFiles.Count];
+                for (int i = 0; i < filenames.Length; i++)
+                {
+                    // Paths are built from the folder shown in the shell list.
+                    filenames[i] = System.IO.Path.Combine(this.shellView.ShellListView.Path, this.shellView.ShellListView.SelectedFiles[i]);
+                }
+                try
+                {
+                    ServiceDescriptor shellOperation = new ServiceDescriptor();
+                    shellOperation.Names = filenames;
+                    shellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
+                    shellOperation.Access = ServiceDescriptor.AccessLevel.High;
+                    bool operationResult = shellOperation.TryEnumerate();
+                }
+                catch (System.Exception exception)
+                {
+                    MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                                                      manager.GetString("Exception"),
+                                                                                      MessageBoxButton.OK,
+                                                                                      MessageBoxImage.Error);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Bearbeiten eines Untermenüs
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnEditMenuItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+
+            ViewKind itemType = ViewKind.Text;
+
+            if (!string.IsNullOrEmpty(this.SelectedPath))
+            {
+                string path = this.SelectedPath;
+                // The root uses Image, a direct child of the language folder uses Video and every
+                // other folder uses Text. The language folder itself is not edited.
+                if (path == this.RootPath)
+                {
+                    itemType = ViewKind.Image;
+                }
+                else
+                {
+                    string languagePath = System.IO.Path.Combine(this.RootPath, branolix.m.UI.MenuItem.LANG_PATH);
+
+                    // This is normalized like RootPath so the string comparisons below match.
+                    languagePath = System.IO.Path.GetFullPath(languagePath);
+
+                    if (path == languagePath)
+                    {
+                        return;
+                    }
+
+                    if (System.IO.Directory.GetParent(path).FullName == languagePath)
+                    {
+                        itemType = ViewKind.Video;
+                    }
+                }
+                branolix.m.UI.MenuItem currentSelectedItem = branolix.m.UI.MenuItem.GetItem(path, this.RootPath);
+                if (currentSelectedItem == null) return;
+
+                string itemName = currentSelectedItem.Name;
+                ItemEditDialog managementDialog = new ItemEditDialog(currentSelectedItem.BackgroundColor, 
+                                                                     itemType,
+                                                                     true,
+                                                                     itemName,
+                                                                     path,
+                                                                     currentSelectedItem.HasCustomColor);
+                managementDialog.Owner = Window.GetWindow(this);
+                // The dialog works against the folder that contains the item.
+                managementDialog.RootPath = System.IO.Directory.GetParent(path).FullName;
+
+                bool? result = managementDialog.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Verschieben eines Untermenüs nach oben
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnMoveMenuItemUp_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (!string.IsNullOrEmpty(this.SelectedPath) && this.menuTreeView.treeView.SelectedItem is branolix.m.UI.MenuItem)
+            {
+                if (this.SelectedPath == this.RootPath) return;
+
+                string path = System.IO.Path.Combine(this.RootPath, branolix.m.UI.MenuItem.LANG_PATH);
+                path = System.IO.Path.GetFullPath(path);
+
+                if (this.SelectedPath == path) return;
+                
+
+                string currentSelectionPath = this.SelectedPath;
+
+                branolix.m.UI.MenuItem selectedItem = this.menuTreeView.treeView.SelectedItem as branolix.m.UI.MenuItem;
+                branolix.m.UI.MenuItem parentItem = selectedItem.Parent;
+
+                // Swapping needs an IndexString on every sibling. If the parent folder already
+                // uses indices, the names are only refreshed; otherwise AddIndexToItems runs
+                // first.
+                bool isIndexUsed = branolix.m.UI.MenuItem.IsIndexUsed(System.IO.Path.GetDirectoryName(currentSelectionPath));
+
+                if (isIndexUsed)
+                {
+                    branolix.m.UI.MenuItem.RefreshItemsNames(System.IO.Path.GetDirectoryName(currentSelectionPath));
+                }
+                else if (parentItem != null)
+                {
+                    int selectionIndex = parentItem.SubItems.IndexOf(selectedItem);
+
+
+                    branolix.m.UI.MenuItem.AddIndexToItems(System.IO.Path.GetDirectoryName(currentSelectionPath));
+                    // Pumps the dispatcher for roughly one second, 100 rounds of 10 ms, so the
+                    // tree can take in the renamed sibling folders before SubItems is read by
+                    // position below.
+                    for (int i = 0; i < 100; i++ )
+                    {
+                        System.Threading.Thread.Sleep(10);
+                        // An empty delegate invoked at Background priority returns only after
+                        // queued work of higher priority, such as bindings, layout and input, has
+                        // run on the UI thread.
+                        object frame = System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate { }));
+                    }
+
+                    // The position saved before AddIndexToItems picks the item again. This relies
+                    // on the renaming keeping the order of SubItems.
+                    branolix.m.UI.MenuItem itemToSelect = parentItem.SubItems[selectionIndex] as branolix.m.UI.MenuItem;
+                    itemToSelect.IsSelected = true;
+                      
+                }
+
+                // get the index as it is right now
+
+                selectedItem = this.menuTreeView.treeView.SelectedItem as branolix.m.UI.MenuItem;
+                parentItem = selectedItem.Parent;
+
+                if (parentItem != null)
+                {
+                    // The first item gives -1, so nothing moves.
+                    int index = parentItem.SubItems.IndexOf(selectedItem) - 1;
+
+                    if (index >= 0)
+                    {
+                        branolix.m.UI.MenuItem previousItem = parentItem.SubItems[index] as branolix.m.UI.MenuItem;
+
+                        // The language folder never takes part in a swap, so no item moves across
+                        // it.
+                        if (previousItem.FolderPath == path) return;
+
+                        try
+                        {
+                            // The move swaps the index prefixes of two siblings. The selected
+                            // folder takes the neighbour's IndexString first, then the neighbour
+                            // takes the old one of the selected folder. A failure in the second
+                            // rename is shown below, and the first rename stays in place.
+                            string newSelectedItem = branolix.m.UI.MenuItem.Rename(selectedItem.FolderPath, previousItem.IndexString, null, null);
+                            string nun = branolix.m.UI.MenuItem.Rename(previousItem.FolderPath, selectedItem.IndexString, null, null);
+                            // Rename returns the new path, so the selection follows the moved
+                            // folder.
+                            this.SelectedPath = newSelectedItem;
+                        }
+                        catch (System.Exception exception)
+                        {
+                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                                                             manager.GetString("Exception"),
+                                                                                             MessageBoxButton.OK,
+                                                                                             MessageBoxImage.Error);
+                        }
+                    }
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// Verschieben eines Untermenüs nach unten
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnMoveMenuItemDown_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (!string.IsNullOrEmpty(this.SelectedPath) && this.menuTreeView.treeView.SelectedItem is branolix.m.UI.MenuItem)
+            {
+                if (this.SelectedPath == this.RootPath) return;
+
+                string path = System.IO.Path.Combine(this.RootPath, branolix.m.UI.MenuItem.LANG_PATH);
+                path = System.IO.Path.GetFullPath(path);
+
+                if (this.SelectedPath == path) return;
+
+                string currentSelectionPath = this.SelectedPath;
+
+                branolix.m.UI.MenuItem selectedItem = this.menuTreeView.treeView.SelectedItem as branolix.m.UI.MenuItem;
+                branolix.m.UI.MenuItem parentItem = selectedItem.Parent;
+
+                // Indices are added before the first swap, as when moving up.
+                bool isIndexUsed = branolix.m.UI.MenuItem.IsIndexUsed(System.IO.Path.GetDirectoryName(currentSelectionPath));
+
+                if (isIndexUsed)
+                {
+                    branolix.m.UI.MenuItem.RefreshItemsNames(System.IO.Path.GetDirectoryName(currentSelectionPath));
+                }
+                else if (parentItem != null)
+                {
+                    int selectionIndex = parentItem.SubItems.IndexOf(selectedItem);
+
+
+                    branolix.m.UI.MenuItem.AddIndexToItems(System.IO.Path.GetDirectoryName(currentSelectionPath));
+                    // The same one-second dispatcher pump as when moving up, before the saved
+                    // position is reused.
+                    for (int i = 0; i < 100; i++)
+                    {
+                        System.Threading.Thread.Sleep(10);
+                        object frame = System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate { }));
+                    }
+
+                    branolix.m.UI.MenuItem itemToSelect = parentItem.SubItems[selectionIndex] as branolix.m.UI.MenuItem;
+                    itemToSelect.IsSelected = true;
+
+                }
+
+                // get the index as it is right now
+
+                selectedItem = this.menuTreeView.treeView.SelectedItem as branolix.m.UI.MenuItem;
+                parentItem = selectedItem.Parent;
+
+                if (parentItem != null)
+                {
+                    // The last item gives SubItems.Count, so nothing moves.
+                    int index = parentItem.SubItems.IndexOf(selectedItem) + 1;
+
+                    if (index < parentItem.SubItems.Count)
+                    {
+                        // In this handler previousItem holds the following sibling.
+                        branolix.m.UI.MenuItem previousItem = parentItem.SubItems[index] as branolix.m.UI.MenuItem;
+
+                        // As when moving up, the language folder is never swapped.
+                        if (previousItem.FolderPath == path) return;
+
+                        try
+                        {
+                            string newSelectedItem = branolix.m.UI.MenuItem.Rename(selectedItem.FolderPath, previousItem.IndexString, null, null);
+                            string nun = branolix.m.UI.MenuItem.Rename(previousItem.FolderPath, selectedItem.IndexString, null, null);
+                            this.SelectedPath = newSelectedItem;
+                        }
+                        catch (System.Exception exception)
+                        {
+                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                                                             manager.GetString("Exception"),
+                                                                                             MessageBoxButton.OK,
+                                                                                             MessageBoxImage.Error);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Auswahländerung im Menü-Baum
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void menuTreeView_SelectedPathChanged(object sender, System.EventArgs e)
+        {
+            this.shellView.NavigateTo(this.SelectedPath);
+            branolix.m.UI.MenuItem item = this.menuTreeView.treeView.SelectedItem as branolix.m.UI.MenuItem;
+            
+            if (item != null)
+            {
+                // A selection that is not a MenuItem leaves the previous name in the label.
+                this.SelectedItemLabel.Text = item.Name;
+            }
+
+            // Button states depend on the selection, and the first match wins. The root cannot be
+            // deleted or moved. The language folder can only be deleted or given submenus. Its
+            // children cannot receive files. A folder named IGNORE_PATH can only be deleted. All
+            // other folders allow everything.
+            if (this.SelectedPath == this.RootPath)
+            {
+                this.DeleteMenuItemButton.IsEnabled = this.MoveMenuItemDownButton.IsEnabled = this.MoveMenuItemUpButton.IsEnabled = false;
+                this.EditMenuItemButton.IsEnabled = this.AddMenuItemButton.IsEnabled = true;
+                this.AddItemButton.IsEnabled = this.EditItemButton.IsEnabled = true;
+            }
+            else if (this.SelectedPath == System.IO.Path.Combine(this.RootPath, branolix.m.UI.MenuItem.LANG_PATH))
+            {
+                this.EditMenuItemButton.IsEnabled = this.MoveMenuItemUpButton.IsEnabled = this.MoveMenuItemDownButton.IsEnabled = false;
+                this.DeleteMenuItemButton.IsEnabled = this.AddMenuItemButton.IsEnabled = true;
+                this.AddItemButton.IsEnabled = this.EditItemButton.IsEnabled = false;
+            }
+            else if (System.IO.Directory.GetParent(this.SelectedPath).FullName == System.IO.Path.Combine(this.RootPath, branolix.m.UI.MenuItem.LANG_PATH))
+            {
+                this.AddMenuItemButton.IsEnabled = this.EditMenuItemButton.IsEnabled = this.DeleteMenuItemButton.IsEnabled = this.MoveMenuItemDownButton.IsEnabled = this.MoveMenuItemUpButton.IsEnabled = true;
+                this.AddItemButton.IsEnabled = this.EditItemButton.IsEnabled = false;
+            }
+            else if (System.IO.Path.GetFileName(this.SelectedPath).ToLower() == branolix.m.UI.MenuItem.IGNORE_PATH)
+            {
+                this.MoveMenuItemUpButton.IsEnabled = this.MoveMenuItemDownButton.IsEnabled = this.EditMenuItemButton.IsEnabled = this.AddMenuItemButton.IsEnabled = false;
+                this.DeleteMenuItemButton.IsEnabled = true;
+                this.AddItemButton.IsEnabled = this.EditItemButton.IsEnabled = false;
+            }
+            else
+            {
+                this.AddMenuItemButton.IsEnabled = this.EditMenuItemButton.IsEnabled = this.DeleteMenuItemButton.IsEnabled = this.MoveMenuItemDownButton.IsEnabled = this.MoveMenuItemUpButton.IsEnabled = true;
+                this.AddItemButton.IsEnabled = this.EditItemButton.IsEnabled = true;
+            }
+        }
+
+        /// <summary>
+        /// Doppelklick auf einen Untermenüeintrag
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void menuTreeView_ItemDoubleClicked(object sender, System.EventArgs e)
+        {
+            // A double-click behaves like the Edit button.
+            this.btnEditMenuItem_Click(null, null);
+        }
+
+        /// <summary>
+        ///     Bearbeiten einer Datei
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnEditItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (this.shellView.ShellListView.SelectedFiles != null  &&
+                this.shellView.ShellListView.SelectedFiles.Count == 1)
+            {
+
+                string currentFile = System.IO.Path.Combine(this.SelectedPath, this.shellView.ShellListView.SelectedFiles[0]);
+                string currentFileType = System.IO.Path.GetExtension(currentFile);
+
+                if (currentFileType != null)
+                {
+                    try
+                    {
+                        // The first extension opens the plugin picker with the file's text as
+                        // parameters, and the other two open the URL dialog. Any other extension
+                        // does nothing.
+                        if (currentFileType.ToLower() == ResourceStrings.DecodeString(3590))
+                        {
+                            EditPluginDialog pluginSettingsDialog = new EditPluginDialog(true);
+                            pluginSettingsDialog.Parameters = System.IO.File.ReadAllText(currentFile);
+                            pluginSettingsDialog.SelectedPlugin = System.IO.Path.GetFileNameWithoutExtension(this.shellView.ShellListView.SelectedFiles[0]);
+                            pluginSettingsDialog.Owner = Window.GetWindow(this);
+
+                            bool? pluginSettingsDialogResult = pluginSettingsDialog.ShowPluginPicker();
+
+                            if (pluginSettingsDialogResult == true && pluginSettingsDialog.CurrentPlugin != null && pluginSettingsDialog.CurrentPluginInfo != null)
+                            {
+                                // The file is rewritten only when the picker was confirmed with a
+                                // plugin.
+                                System.IO.File.WriteAllText(currentFile, pluginSettingsDialog.CurrentPlugin.Parameters);
+                            }
+                        }
+                        else if (currentFileType.ToLower() == ResourceStrings.DecodeString(3599) ||
+                            currentFileType.ToLower() == ResourceStrings.DecodeString(3608))
+                        {
+                            UrlEntryDialog editFile = new UrlEntryDialog(true);
+                            editFile.Owner = Window.GetWindow(this);
+                            editFile.LoadUrlFromFile(currentFile);
+
+                            bool? wizardResult = editFile.ShowDialog();
+                            if (wizardResult == true)
+                            {
+                                editFile.SaveUrlToFile(currentFile);
+                            }
+                        }
+                    }
+                    catch (System.Exception exception)
+                    {
+                        MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                                                          manager.GetString("Exception"),
+                                                                                          MessageBoxButton.OK,
+                                                                                          MessageBoxImage.Error);
+                    }
+
+                }
+                
+            }
+        }
+
+        /// <summary>
+        /// Required by IBatchProcessor; nothing is prepared here.
+        /// </summary>
+        public void Begin()
+        {
+        }
+
+        /// <summary>
+        /// Called when the batch ends: the directory watcher stops and the shell list is moved off
+        /// the menu folders.
+        /// </summary>
+        public void Finish()
+        {
+            if (this.menuTreeView != null)
+            {
+                this.menuTreeView.StopDirectoryWatcher();
+                this.shellView.ShellListView.SpecialFolder = ShellFolder.DESKTOP_INTERNET_EXPLORER;
+            }
+        }
+
+        /// <summary>
+        /// The tree's context commands reuse the button handlers; none of them reads sender or e.
+        /// </summary>
+        private void menuTreeView_ItemAdd(object sender, EventArgs e)
+        {
+            this.btnAddMenuItem_Click(null, null);
+        }
+
+        private void menuTreeView_ItemDelete(object sender, EventArgs e)
+        {
+            this.btnDeleteMenuItem_Click(null, null);
+        }
+
+        private void menuTreeView_ItemEdit(object sender, EventArgs e)
+        {
+            this.btnEditMenuItem_Click(null, null);
+        }
+    }
+}

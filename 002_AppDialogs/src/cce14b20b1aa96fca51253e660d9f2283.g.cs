@@ -1,0 +1,126 @@
+namespace App.Dialogs {
+    public class SingleInstanceApp : System.Windows.Application, branolix.m.Gui.ISingleInstanceApp, System.Windows.Markup.IComponentConnector {
+        private const string UniqueAppName = "branolixFrontFaceTkConfiguratorApp";
+        private bool _contentLoaded;
+        private System.Threading.Mutex instanceMutex = new System.Threading.Mutex(true, ResourceStrings.DecodeString(6650));
+        public SingleInstanceApp() {
+        }
+        [System.STAThread()]
+        [System.LoaderOptimizationAttribute(System.LoaderOptimization.MultiDomainHost)]
+        private static void Main() {
+            ErrorReporter.Initialize();
+            bool canRun = branolix.m.Gui.SingleInstance<SingleInstanceApp>.InitializeAsFirstInstance(ResourceStrings.DecodeString(6650));
+            if (canRun) {
+                SingleInstanceApp app = new SingleInstanceApp();
+                app.InitializeComponent();
+                int result = app.Run();
+                branolix.m.Gui.SingleInstance<SingleInstanceApp>.Cleanup();
+            }
+        }
+        
+        public static string AppDirectory {
+            get {
+                string directory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
+                return directory;
+            }
+        }
+        
+        public static string CoreDirectory {
+            get {
+                string corePath = branolix.FrontFace.TK.Configurator.Properties.Settings.Default.CorePath;
+                bool isRooted = !string.IsNullOrEmpty(corePath) && System.IO.Path.IsPathRooted(corePath);
+                if (!isRooted) {
+                    corePath = System.IO.Path.Combine(AppDirectory, corePath);
+                    corePath = System.IO.Path.GetFullPath(corePath);
+                }
+                string returnValue = corePath;
+                return returnValue;
+            }
+        }
+        
+        protected override void OnStartup(System.Windows.StartupEventArgs e) {
+            ErrorReporter.ExceptionThrown += this.ExceptionHandler_ExceptionThrown;
+            base.OnStartup(e);
+        }
+        
+        private void ExceptionHandler_ExceptionThrown(object sender, ItemEventArgs e) {
+            System.Resources.ResourceManager resourceManager = new System.Resources.ResourceManager(ResourceStrings.DecodeString(92), GetType().Assembly);
+            LaunchErrorReport(resourceManager.GetString(ResourceStrings.DecodeString(6719)), e.Exception);
+            e.Cancel = true;
+        }
+        
+        public static void LaunchErrorReport(string userMessage, System.Exception e) {
+            string content = string.Empty;
+            bool flag = e != null;
+            if (flag) {
+                flag = userMessage != string.Empty;
+                if (flag) {
+                    content = content + userMessage + ResourceStrings.DecodeString(6762);
+                }
+                content = content + ResourceStrings.DecodeString(6771) + e.Message;
+                flag = e.InnerException != null;
+                if (flag) {
+                    content = content + ResourceStrings.DecodeString(6796) + e.InnerException.Message;
+                }
+                flag = e.GetBaseException() != null;
+                if (flag) {
+                    content = content + ResourceStrings.DecodeString(6841) + e.GetBaseException().Message;
+                }
+                flag = e.StackTrace != string.Empty;
+                if (flag) {
+                    content = content + ResourceStrings.DecodeString(6884) + e.StackTrace;
+                }
+            }
+            else {
+                content = userMessage;
+            }
+            content = content.Trim();
+            string tempPath = System.IO.Path.GetTempPath();
+            string tempPathFormat = ResourceStrings.DecodeString(6921);
+            System.Guid guid = System.Guid.NewGuid();
+            string tempFileName = System.IO.Path.Combine(tempPath, string.Format(tempPathFormat, guid.ToString(ResourceStrings.DecodeString(6956))));
+            bool saved = ErrorReporter.SaveReport(e, tempFileName);
+            System.IO.DirectoryInfo configDi = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), ResourceStrings.DecodeString(6959)));
+            string crashFileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), ResourceStrings.DecodeString(7032));
+            System.IO.File.WriteAllText(crashFileName, content);
+            string[] crashTraceFileContent = new string[] {
+                    ResourceStrings.DecodeString(7119),
+                    new System.Version(System.Windows.Forms.Application.ProductVersion).ToString(),
+                    ResourceStrings.DecodeString(7140),
+                    System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName.ToLower(),
+                    ResourceStrings.DecodeString(7147),
+                    crashFileName,
+                    ResourceStrings.DecodeString(7182),
+                    tempFileName,
+                    ResourceStrings.DecodeString(7189)};
+            string argument = string.Concat(crashTraceFileContent);
+            flag = System.IO.File.Exists(System.IO.Path.Combine(AppDirectory, ResourceStrings.DecodeString(7192)));
+            if (flag) {
+                System.Diagnostics.Process child = System.Diagnostics.Process.Start(System.IO.Path.Combine(AppDirectory, ResourceStrings.DecodeString(7192)), argument);
+            }
+        }
+        
+        public bool SignalExternalCommandLineArgs(System.Collections.Generic.IList<string> args) {
+            bool returnValue = true;
+            return returnValue;
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        public void InitializeComponent() {
+            this.StartupUri = new System.Uri(ResourceStrings.DecodeString(7251), System.UriKind.Relative);
+            if ((this._contentLoaded == false)) {
+                this._contentLoaded = true;
+                System.Uri resourceLocater = new System.Uri(ResourceStrings.DecodeString(7282), System.UriKind.Relative);
+                System.Windows.Application.LoadComponent(this, resourceLocater);
+            }
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
+            this._contentLoaded = true;
+        }
+    }
+}
