@@ -19,7 +19,7 @@ namespace Kiosk.Shell
         {
             RSAParameters parameters = default(RSAParameters);
             // An empty array is rejected the same way as null.
-            if (keyBlob == null || keyBlob.Length < 1) { throw new ArgumentNullException(StringTable.GetString(928)); }
+            if (keyBlob == null || keyBlob.Length < 1) { throw new ArgumentNullException(PluginSupport.StringPool.ReadString(928)); }
             // Any blob of exactly 0xA0 (160) bytes is treated as public, which is 32 header bytes
             // plus a 128-byte modulus. Every other length is treated as private. If the magic does
             // not match, the result is the default RSAParameters with all fields null.
@@ -44,7 +44,7 @@ namespace Kiosk.Shell
         }
         public static RSACryptoServiceProvider CreateCryptoProvider(byte[] keyBlob)
         {
-            if (keyBlob == null) { throw new ArgumentNullException(StringTable.GetString(945)); }
+            if (keyBlob == null) { throw new ArgumentNullException(PluginSupport.StringPool.ReadString(945)); }
             RSAParameters parameters = ParseRsaParameters(keyBlob); RSACryptoServiceProvider provider = new RSACryptoServiceProvider(); provider.ImportParameters(parameters); return provider;
         }
         private static byte[] CopyBytes(byte[] source, int offset, int count)

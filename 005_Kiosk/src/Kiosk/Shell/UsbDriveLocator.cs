@@ -21,28 +21,28 @@ namespace Kiosk.Shell
         public List<string> GetRemovableDrives(string volumeLabel)
         {
             List<string> drives = new List<string>();
-            foreach (DriveInfo drive in DriveInfo.GetDrives()) { if (drive.DriveType == DriveType.Removable) { if (drive.IsReady) { if (!(volumeLabel == string.Empty)) { if (!(drive.VolumeLabel == volumeLabel)) { continue; } } drives.Add(drive.RootDirectory.ToString().TrimEnd(StringTable.GetString(962).ToCharArray())); } } }
+            foreach (DriveInfo drive in DriveInfo.GetDrives()) { if (drive.DriveType == DriveType.Removable) { if (drive.IsReady) { if (!(volumeLabel == string.Empty)) { if (!(drive.VolumeLabel == volumeLabel)) { continue; } } drives.Add(drive.RootDirectory.ToString().TrimEnd(PluginSupport.StringPool.ReadString(962).ToCharArray())); } } }
             return drives;
         }
         public string GetDeviceIdForDrive(string driveName)
         {
             // The name is upper-cased and suffixed so it compares equal to the partition link's
             // logical name. Returns empty when nothing matches.
-            this.driveName = driveName.ToUpper(); deviceId = string.Empty; if (!this.driveName.Contains(StringTable.GetString(967))) { this.driveName += StringTable.GetString(967); } FindDeviceId(); return deviceId;
+            this.driveName = driveName.ToUpper(); deviceId = string.Empty; if (!this.driveName.Contains(PluginSupport.StringPool.ReadString(967))) { this.driveName += PluginSupport.StringPool.ReadString(967); } FindDeviceId(); return deviceId;
         }
         private void FindDeviceId()
         {
-            ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher(StringTable.GetString(970));
+            ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher(PluginSupport.StringPool.ReadString(970));
             foreach (ManagementObject partitionLink in partitionSearcher.Get())
             {
                 // The first comma-separated part of the partition name has its first six
                 // characters dropped, and what is left is used as the disk number.
-                string logicalName = GetDelimitedValue(partitionLink[StringTable.GetString(1055)].ToString()); string partitionName = GetDelimitedValue(partitionLink[StringTable.GetString(1074)].ToString()); char[] separators = new char[1]; separators[0] = ','; string[] partitionParts = partitionName.Split(separators); string diskNumber = partitionParts[0].Remove(0, 6).Trim();
+                string logicalName = GetDelimitedValue(partitionLink[PluginSupport.StringPool.ReadString(1055)].ToString()); string partitionName = GetDelimitedValue(partitionLink[PluginSupport.StringPool.ReadString(1074)].ToString()); char[] separators = new char[1]; separators[0] = ','; string[] partitionParts = partitionName.Split(separators); string diskNumber = partitionParts[0].Remove(0, 6).Trim();
                 if (logicalName == driveName)
                 {
-                    ManagementObjectSearcher diskSearcher = new ManagementObjectSearcher(StringTable.GetString(1095));
+                    ManagementObjectSearcher diskSearcher = new ManagementObjectSearcher(PluginSupport.StringPool.ReadString(1095));
                     // If several disks match, the last one wins.
-                    foreach (ManagementObject disk in diskSearcher.Get()) { if (disk[StringTable.GetString(1154)].ToString() == StringTable.GetString(1163) + diskNumber & disk[StringTable.GetString(1198)].ToString() == StringTable.GetString(1225)) { deviceId = ParseDeviceId(disk[StringTable.GetString(1232)].ToString()); } }
+                    foreach (ManagementObject disk in diskSearcher.Get()) { if (disk[PluginSupport.StringPool.ReadString(1154)].ToString() == PluginSupport.StringPool.ReadString(1163) + diskNumber & disk[PluginSupport.StringPool.ReadString(1198)].ToString() == PluginSupport.StringPool.ReadString(1225)) { deviceId = ParseDeviceId(disk[PluginSupport.StringPool.ReadString(1232)].ToString()); } }
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace Kiosk.Shell
         /// </summary>
         private string GetDelimitedValue(string text)
         {
-            string value = ""; int start = 0; int end = 0; start = text.IndexOf(StringTable.GetString(1255)); end = text.IndexOf(StringTable.GetString(1255), start + 1); value = text.Substring(start + 1, end - start - 1); return value;
+            string value = ""; int start = 0; int end = 0; start = text.IndexOf(PluginSupport.StringPool.ReadString(1255)); end = text.IndexOf(PluginSupport.StringPool.ReadString(1255), start + 1); value = text.Substring(start + 1, end - start - 1); return value;
         }
     }
 }
