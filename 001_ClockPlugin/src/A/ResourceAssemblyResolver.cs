@@ -48,7 +48,7 @@ namespace A
             if (args.Name.StartsWith(resourceName))
             {
                 Stream resource = assembly.GetManifestResourceStream(resourceName);
-                Byte[] assemblyData = ccd9bc240f7284444eed24e643a02d687.c62c119fc5be0cecc76f2a17299ad0bd1(0, resource);
+                Byte[] assemblyData = PluginSupport.ResourceDecoder.DecodeResource(0, resource);
                 return Assembly.Load(assemblyData);
             }
             return null;

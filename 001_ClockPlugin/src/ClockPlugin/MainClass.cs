@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using FrontFace.Plugin;
 using System.ComponentModel;
 
+[assembly: Plugin("MainClass", "Clock")]
 
 namespace ClockPlugin
 {

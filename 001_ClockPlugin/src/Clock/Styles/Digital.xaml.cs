@@ -1,0 +1,27 @@
+namespace Clock.Styles
+{
+    /// <summary>
+    /// Interaction logic for Digital.xaml
+    /// </summary>
+    public partial class Digital
+    {
+        public Digital(string TimeFormat)
+        {
+            InitializeComponent();
+            clck.TimeFormat = TimeFormat;
+        }
+    }
+
+    /// <summary>
+    /// Interaction logic for DigitalWithDate.xaml
+    /// </summary>
+    public partial class DigitalWithDate
+    {
+        public DigitalWithDate(string TimeFormat, string DateFormat)
+        {
+            InitializeComponent();
+            clck.TimeFormat = TimeFormat;
+            clck.DateFormat = DateFormat;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ClockPlugin
+{
+    public enum ClockStyle
+    {
+        Digital,
+        Analog
+    }
+}
