@@ -17,7 +17,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
     /// <summary>
     /// Interaction logic for ContentViewer.xaml
     /// </summary>
-    public partial class ContentViewer : UserControl
+    public partial class ContentViewer : UserControl, IContentPresenter
     {
         /// <summary>
         /// Set by Load to the presenter it creates; every forwarding member below falls back to a

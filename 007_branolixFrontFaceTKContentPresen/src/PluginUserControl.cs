@@ -65,7 +65,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
                     }
                     catch { xal = string.Empty; }
 
-                    currentPlugin = PluginLoader.LoadPlugin(info.FullPath, xal, Frameworks.WPF);
+                    currentPlugin = PluginLoader.LoadPlugin(info.FullPath, xal, Frameworks.FrontFaceForTouchKiosks);
                     // Clearing first keeps only one plugin interface in the grid.
                     gridMain.Children.Clear();
                     gridMain.Children.Add(currentPlugin.GetUserInterface());
