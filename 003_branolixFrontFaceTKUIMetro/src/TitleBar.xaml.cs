@@ -6,7 +6,7 @@ namespace branolix.FrontFace.TK.UI.Metro {
     using System.Windows.Media.Animation;
     
     
-    public partial class TitleBar : System.Windows.Controls.UserControl {
+    public partial class TitleBar : System.Windows.Controls.UserControl, branolix.m.UI.Sections.Titlebars.ITitleBar {
         
         public TitleBar() {
             this.InitializeComponent();
@@ -15,12 +15,12 @@ namespace branolix.FrontFace.TK.UI.Metro {
         /// <summary>
         /// Default is an empty string, so MenuTitle reads "" rather than null until set.
         /// </summary>
-        public static readonly DependencyProperty MenuTitleProperty = DependencyProperty.Register(AssemblyMetadata.StringTable.ReadString(639), typeof(string), typeof(TitleBar), new UIPropertyMetadata(""));
+        public static readonly DependencyProperty MenuTitleProperty = DependencyProperty.Register(PluginSupport.StringPool.ReadString(639), typeof(string), typeof(TitleBar), new UIPropertyMetadata(""));
         
         /// <summary>
         /// Same empty-string default as MenuTitle, so an unset counter reads "" rather than null.
         /// </summary>
-        public static readonly DependencyProperty PageCounterProperty = DependencyProperty.Register(AssemblyMetadata.StringTable.ReadString(658), typeof(string), typeof(TitleBar), new UIPropertyMetadata(""));
+        public static readonly DependencyProperty PageCounterProperty = DependencyProperty.Register(PluginSupport.StringPool.ReadString(658), typeof(string), typeof(TitleBar), new UIPropertyMetadata(""));
 
         public string MenuTitle {
             get {
@@ -45,7 +45,7 @@ namespace branolix.FrontFace.TK.UI.Metro {
         /// checked, so current may be zero, negative or above count.
         /// </summary>
         public void SetPageCounter(int current, int count) {
-            PageCounter = String.Format(AssemblyMetadata.StringTable.ReadString(557), current, count);
+            PageCounter = String.Format(PluginSupport.StringPool.ReadString(557), current, count);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace branolix.FrontFace.TK.UI.Metro
     /// <summary>
     /// Interaktionslogik für ToolBar.xaml
     /// </summary>
-    public partial class ToolBar : UserControl
+    public partial class ToolBar : UserControl, IToolBar
     {
         DefaultUI _ui;
 

@@ -10,7 +10,7 @@ namespace branolix.FrontFace.TK.UI.Default
     /// <summary>
     /// Interaktionslogik für TitleBar.xaml
     /// </summary>
-    public partial class TitleBar : UserControl
+    public partial class TitleBar : UserControl, ITitleBar
     {
         public TitleBar()
         {

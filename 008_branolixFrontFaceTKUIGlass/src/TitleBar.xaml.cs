@@ -7,7 +7,7 @@ namespace branolix.FrontFace.TK.UI.Glass
 	/// <summary>
 	/// Interaction logic for TitleBar.xaml.
 	/// </summary>
-	public partial class TitleBar : UserControl
+	public partial class TitleBar : UserControl, branolix.m.UI.Sections.Titlebars.ITitleBar
 	{
 
 		/// <summary>

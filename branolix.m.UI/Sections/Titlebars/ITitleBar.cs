@@ -1,0 +1,11 @@
+namespace branolix.m.UI.Sections.Titlebars
+{
+    /// <summary>
+    /// The title bar of the content window: the menu title and the page counter.
+    /// </summary>
+    public interface ITitleBar
+    {
+        string MenuTitle { get; set; }
+        void SetPageCounter(int current, int count);
+    }
+}
