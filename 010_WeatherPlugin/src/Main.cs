@@ -2,6 +2,8 @@ using System.Windows;
 using FrontFace.Plugin;
 using WeatherPlugin.Properties;
 
+[assembly: Plugin("Main", "Weather")]
+
 namespace WeatherPlugin
 {
     public class Main : FrontFace.Plugin.Plugin
