@@ -10,10 +10,10 @@ namespace App.Dialogs
         public LoginDialog(bool lockUserName = false)
         {
             InitializeComponent();
-            resourceManager = new ResourceManager(ResourceStrings.DecodeString(92), GetType().Assembly);
+            resourceManager = new ResourceManager(PluginSupport.StringPool.ReadString(92), GetType().Assembly);
             if (lockUserName)
             {
-                Title = resourceManager.GetString(ResourceStrings.DecodeString(1924));
+                Title = resourceManager.GetString(PluginSupport.StringPool.ReadString(1924));
                 userNameTextBox.IsEnabled = false;
             }
         }
@@ -25,7 +25,7 @@ namespace App.Dialogs
             if (!string.IsNullOrEmpty(userNameTextBox.Text) && !string.IsNullOrEmpty(passwordTextBox.Text))
                 DialogResult = true;
             else
-                MessageBox.Show(Window.GetWindow(this), resourceManager.GetString(ResourceStrings.DecodeString(1787)), resourceManager.GetString(ResourceStrings.DecodeString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Window.GetWindow(this), resourceManager.GetString(PluginSupport.StringPool.ReadString(1787)), resourceManager.GetString(PluginSupport.StringPool.ReadString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)

@@ -93,7 +93,7 @@ namespace App.Dialogs
             {
                 try
                 {
-                    CurrentPlugin = PluginLoader.LoadPlugin(pluginInfo.FullPath, this.Parameters, Frameworks.Wpf);
+                    CurrentPlugin = PluginLoader.LoadPlugin(pluginInfo.FullPath, this.Parameters, Frameworks.FrontFaceForTouchKiosks);
 
                     if (CurrentPlugin != null)
                     {

@@ -83,9 +83,9 @@ namespace App.Dialogs
                 string selectedFileType = System.IO.Path.GetExtension(this.shellView.ShellListView.SelectedFiles[0]);
                 if (selectedFileType != null)
                 {
-                    if (selectedFileType.ToLower() == ResourceStrings.DecodeString(3590) ||
-                        selectedFileType.ToLower() == ResourceStrings.DecodeString(3599) ||
-                        selectedFileType.ToLower() == ResourceStrings.DecodeString(3608))
+                    if (selectedFileType.ToLower() == PluginSupport.StringPool.ReadString(3590) ||
+                        selectedFileType.ToLower() == PluginSupport.StringPool.ReadString(3599) ||
+                        selectedFileType.ToLower() == PluginSupport.StringPool.ReadString(3608))
                     {
                         this.EditItemButton.IsEnabled = true;
                         return;
@@ -100,19 +100,19 @@ namespace App.Dialogs
         {
             if (this.plugin.SelectedUI != null)
             {
-                RootPath = this.plugin.SelectedUI.Settings[ResourceStrings.DecodeString(3625)].GetValue<string>(null);
+                RootPath = this.plugin.SelectedUI.Settings[PluginSupport.StringPool.ReadString(3625)].GetValue<string>(null);
 
                 if (string.IsNullOrEmpty(RootPath))
                 {
                     // This is the fallback when the selected UI has no menu path: the setting of
                     // the first entry in AppList, with a default. AppList must hold at least one
                     // entry.
-                    RootPath = plugin.AppList[0].UserSettings[ResourceStrings.DecodeString(3625)].GetValue<string>(ResourceStrings.DecodeString(3642));
+                    RootPath = plugin.AppList[0].UserSettings[PluginSupport.StringPool.ReadString(3625)].GetValue<string>(PluginSupport.StringPool.ReadString(3642));
                 }
 
                 // Relative paths and the default value are placed under CoreDirectory. The default
                 // is combined even when it is rooted.
-                if (!System.IO.Path.IsPathRooted(this.RootPath) || this.RootPath == ResourceStrings.DecodeString(3642))
+                if (!System.IO.Path.IsPathRooted(this.RootPath) || this.RootPath == PluginSupport.StringPool.ReadString(3642))
                 {
                     this.RootPath = System.IO.Path.Combine(SingleInstanceApp.CoreDirectory, this.RootPath);
                 }
@@ -234,8 +234,8 @@ namespace App.Dialogs
 
                 IEnumerable<string> availableFiles = System.IO.Directory.EnumerateFiles(this.SelectedPath, "*.*");
 
-                string validExtensions = ResourceStrings.DecodeString(3732);
-                string validImageExtensions = ResourceStrings.DecodeString(3994);
+                string validExtensions = PluginSupport.StringPool.ReadString(3732);
+                string validImageExtensions = PluginSupport.StringPool.ReadString(3994);
 
                 bool availableFileFound = false;
                 if (pluginType == ContentKind.Unknown)
@@ -245,14 +245,14 @@ namespace App.Dialogs
                     // so such a file counts as existing content. Two fixed file names are excluded
                     // after lower-casing.
                     availableFileFound = availableFiles.Where(file => validImageExtensions.Contains(System.IO.Path.GetExtension(file)) &&
-                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2086) &&
-                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2105)).Any();
+                                                                      System.IO.Path.GetFileName(file).ToLower() != PluginSupport.StringPool.ReadString(2086) &&
+                                                                      System.IO.Path.GetFileName(file).ToLower() != PluginSupport.StringPool.ReadString(2105)).Any();
                 }
                 else
                 {
                     availableFileFound = availableFiles.Where(file => validExtensions.Contains(System.IO.Path.GetExtension(file)) &&
-                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2086) &&
-                                                                      System.IO.Path.GetFileName(file).ToLower() != ResourceStrings.DecodeString(2105)).Any();
+                                                                      System.IO.Path.GetFileName(file).ToLower() != PluginSupport.StringPool.ReadString(2086) &&
+                                                                      System.IO.Path.GetFileName(file).ToLower() != PluginSupport.StringPool.ReadString(2105)).Any();
                 }
 
                 // When matching content already exists, only this notice appears and nothing is
@@ -279,19 +279,19 @@ namespace App.Dialogs
                     {
                         case ContentKind.Unknown:
                             filter_pattern = Properties.Settings.Default.LastUsedImageFolder;
-                            filter_file_type = string.Format(ResourceStrings.DecodeString(4276), manager.GetString("ImageFile"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4276), manager.GetString("ImageFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         case ContentKind.Document:
                             filter_pattern = Properties.Settings.Default.LastUsedVideoFolder;
-                            filter_file_type = string.Format(ResourceStrings.DecodeString(4399), manager.GetString("VideoFile"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4399), manager.GetString("VideoFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         case ContentKind.Spreadsheet:
                             filter_pattern = Properties.Settings.Default.LastUsedXPSFolder;
-                            filter_file_type = string.Format(ResourceStrings.DecodeString(4558), manager.GetString("XPSFileAlt"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4558), manager.GetString("XPSFileAlt"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         case ContentKind.Xps:
                             filter_pattern = Properties.Settings.Default.LastUsedHTMLFolder;
-                            filter_file_type = string.Format(ResourceStrings.DecodeString(4616), manager.GetString("WebFile"), manager.GetString(ResourceStrings.DecodeString(4376)));
+                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4616), manager.GetString("WebFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         default:
                             break;
@@ -368,7 +368,7 @@ namespace App.Dialogs
                     if (urlDialogResult == true)
                     {
                         // The URL is saved under a fixed file name in the selected menu folder.
-                        urlDialog.SaveUrlToFile(System.IO.Path.Combine(SelectedPath, ResourceStrings.DecodeString(4712)));
+                        urlDialog.SaveUrlToFile(System.IO.Path.Combine(SelectedPath, PluginSupport.StringPool.ReadString(4712)));
                     }
                 }
                 else if (pluginType == ContentKind.Pdf)
@@ -377,7 +377,7 @@ namespace App.Dialogs
                     {
                         // The variables template is taken from the common application data folder
                         // under a fixed name. If it is missing, only a warning is shown.
-                        string sourceName = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ResourceStrings.DecodeString(4735));
+                        string sourceName = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), PluginSupport.StringPool.ReadString(4735));
 
                         if (!System.IO.File.Exists(sourceName))
                         {
@@ -392,7 +392,7 @@ namespace App.Dialogs
                             ServiceDescriptor varaiblesShellOperation = new ServiceDescriptor();
                             varaiblesShellOperation.Names = new string[] { sourceName };
                             // The target is a fixed name in the selected menu folder.
-                            varaiblesShellOperation.Aliases = new string[] { System.IO.Path.Combine(SelectedPath, ResourceStrings.DecodeString(4865)) };
+                            varaiblesShellOperation.Aliases = new string[] { System.IO.Path.Combine(SelectedPath, PluginSupport.StringPool.ReadString(4865)) };
                             varaiblesShellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
                             varaiblesShellOperation.Access = ServiceDescriptor.AccessLevel.Standard;
                             bool variablesShellOperation = varaiblesShellOperation.TryEnumerate();
@@ -776,7 +776,7 @@ namespace App.Dialogs
                         // The first extension opens the plugin picker with the file's text as
                         // parameters, and the other two open the URL dialog. Any other extension
                         // does nothing.
-                        if (currentFileType.ToLower() == ResourceStrings.DecodeString(3590))
+                        if (currentFileType.ToLower() == PluginSupport.StringPool.ReadString(3590))
                         {
                             EditPluginDialog pluginSettingsDialog = new EditPluginDialog(true);
                             pluginSettingsDialog.Parameters = System.IO.File.ReadAllText(currentFile);
@@ -792,8 +792,8 @@ namespace App.Dialogs
                                 System.IO.File.WriteAllText(currentFile, pluginSettingsDialog.CurrentPlugin.Parameters);
                             }
                         }
-                        else if (currentFileType.ToLower() == ResourceStrings.DecodeString(3599) ||
-                            currentFileType.ToLower() == ResourceStrings.DecodeString(3608))
+                        else if (currentFileType.ToLower() == PluginSupport.StringPool.ReadString(3599) ||
+                            currentFileType.ToLower() == PluginSupport.StringPool.ReadString(3608))
                         {
                             UrlEntryDialog editFile = new UrlEntryDialog(true);
                             editFile.Owner = Window.GetWindow(this);

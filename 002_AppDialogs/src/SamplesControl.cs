@@ -99,17 +99,17 @@ namespace App.Dialogs
         {
             // This is the default suffix. It is replaced only when the current culture's
             // two-letter language code matches the decoded value.
-            var extension = ResourceStrings.DecodeString(3411);
+            var extension = PluginSupport.StringPool.ReadString(3411);
             CultureInfo cultureInfo = Thread.CurrentThread.CurrentCulture;
-            bool two_letter_iso_language_name = cultureInfo.TwoLetterISOLanguageName.ToLower() == ResourceStrings.DecodeString(3416);
+            bool two_letter_iso_language_name = cultureInfo.TwoLetterISOLanguageName.ToLower() == PluginSupport.StringPool.ReadString(3416);
             if (two_letter_iso_language_name) {
-                extension = ResourceStrings.DecodeString(3416);
+                extension = PluginSupport.StringPool.ReadString(3416);
             }
 
             try
             {
                 var process = new Process();
-                process.StartInfo.FileName = ResourceStrings.DecodeString(3421) + extension;
+                process.StartInfo.FileName = PluginSupport.StringPool.ReadString(3421) + extension;
                 // Shell execute lets the OS open the composed path with its associated handler
                 // instead of starting it as a program.
                 process.StartInfo.UseShellExecute = true;
@@ -119,7 +119,7 @@ namespace App.Dialogs
             {
                 // Failures here are shown in a message box and not rethrown, unlike the other
                 // handlers.
-                MessageBoxResult result = MessageBox.Show(ex.Message, ResourceStrings.DecodeString(3502), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBoxResult result = MessageBox.Show(ex.Message, PluginSupport.StringPool.ReadString(3502), MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
         }

@@ -135,7 +135,7 @@ namespace App.Dialogs
 
                 default:
                     // Reached only when IntPtr.Size is neither 4 nor 8.
-                    throw new ArgumentException(ResourceStrings.DecodeString(3271));
+                    throw new ArgumentException(PluginSupport.StringPool.ReadString(3271));
             }
 
             return result;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using branolix.m.Sdk;
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 
 
 namespace App.Dialogs

@@ -144,6 +144,10 @@ namespace App.Dialogs
             }
         }
 
+        public void Finish()
+        {
+        }
+
         #endregion
     }
 }

@@ -2,14 +2,14 @@ namespace App.Dialogs {
     public class SingleInstanceApp : System.Windows.Application, branolix.m.Gui.ISingleInstanceApp, System.Windows.Markup.IComponentConnector {
         private const string UniqueAppName = "branolixFrontFaceTkConfiguratorApp";
         private bool _contentLoaded;
-        private System.Threading.Mutex instanceMutex = new System.Threading.Mutex(true, ResourceStrings.DecodeString(6650));
+        private System.Threading.Mutex instanceMutex = new System.Threading.Mutex(true, PluginSupport.StringPool.ReadString(6650));
         public SingleInstanceApp() {
         }
         [System.STAThread()]
         [System.LoaderOptimizationAttribute(System.LoaderOptimization.MultiDomainHost)]
         private static void Main() {
             ErrorReporter.Initialize();
-            bool canRun = branolix.m.Gui.SingleInstance<SingleInstanceApp>.InitializeAsFirstInstance(ResourceStrings.DecodeString(6650));
+            bool canRun = branolix.m.Gui.SingleInstance<SingleInstanceApp>.InitializeAsFirstInstance(PluginSupport.StringPool.ReadString(6650));
             if (canRun) {
                 SingleInstanceApp app = new SingleInstanceApp();
                 app.InitializeComponent();
@@ -44,8 +44,8 @@ namespace App.Dialogs {
         }
         
         private void ExceptionHandler_ExceptionThrown(object sender, ItemEventArgs e) {
-            System.Resources.ResourceManager resourceManager = new System.Resources.ResourceManager(ResourceStrings.DecodeString(92), GetType().Assembly);
-            LaunchErrorReport(resourceManager.GetString(ResourceStrings.DecodeString(6719)), e.Exception);
+            System.Resources.ResourceManager resourceManager = new System.Resources.ResourceManager(PluginSupport.StringPool.ReadString(92), GetType().Assembly);
+            LaunchErrorReport(resourceManager.GetString(PluginSupport.StringPool.ReadString(6719)), e.Exception);
             e.Cancel = true;
         }
         
@@ -55,20 +55,20 @@ namespace App.Dialogs {
             if (flag) {
                 flag = userMessage != string.Empty;
                 if (flag) {
-                    content = content + userMessage + ResourceStrings.DecodeString(6762);
+                    content = content + userMessage + PluginSupport.StringPool.ReadString(6762);
                 }
-                content = content + ResourceStrings.DecodeString(6771) + e.Message;
+                content = content + PluginSupport.StringPool.ReadString(6771) + e.Message;
                 flag = e.InnerException != null;
                 if (flag) {
-                    content = content + ResourceStrings.DecodeString(6796) + e.InnerException.Message;
+                    content = content + PluginSupport.StringPool.ReadString(6796) + e.InnerException.Message;
                 }
                 flag = e.GetBaseException() != null;
                 if (flag) {
-                    content = content + ResourceStrings.DecodeString(6841) + e.GetBaseException().Message;
+                    content = content + PluginSupport.StringPool.ReadString(6841) + e.GetBaseException().Message;
                 }
                 flag = e.StackTrace != string.Empty;
                 if (flag) {
-                    content = content + ResourceStrings.DecodeString(6884) + e.StackTrace;
+                    content = content + PluginSupport.StringPool.ReadString(6884) + e.StackTrace;
                 }
             }
             else {
@@ -76,27 +76,27 @@ namespace App.Dialogs {
             }
             content = content.Trim();
             string tempPath = System.IO.Path.GetTempPath();
-            string tempPathFormat = ResourceStrings.DecodeString(6921);
+            string tempPathFormat = PluginSupport.StringPool.ReadString(6921);
             System.Guid guid = System.Guid.NewGuid();
-            string tempFileName = System.IO.Path.Combine(tempPath, string.Format(tempPathFormat, guid.ToString(ResourceStrings.DecodeString(6956))));
+            string tempFileName = System.IO.Path.Combine(tempPath, string.Format(tempPathFormat, guid.ToString(PluginSupport.StringPool.ReadString(6956))));
             bool saved = ErrorReporter.SaveReport(e, tempFileName);
-            System.IO.DirectoryInfo configDi = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), ResourceStrings.DecodeString(6959)));
-            string crashFileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), ResourceStrings.DecodeString(7032));
+            System.IO.DirectoryInfo configDi = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), PluginSupport.StringPool.ReadString(6959)));
+            string crashFileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), PluginSupport.StringPool.ReadString(7032));
             System.IO.File.WriteAllText(crashFileName, content);
             string[] crashTraceFileContent = new string[] {
-                    ResourceStrings.DecodeString(7119),
+                    PluginSupport.StringPool.ReadString(7119),
                     new System.Version(System.Windows.Forms.Application.ProductVersion).ToString(),
-                    ResourceStrings.DecodeString(7140),
+                    PluginSupport.StringPool.ReadString(7140),
                     System.Threading.Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName.ToLower(),
-                    ResourceStrings.DecodeString(7147),
+                    PluginSupport.StringPool.ReadString(7147),
                     crashFileName,
-                    ResourceStrings.DecodeString(7182),
+                    PluginSupport.StringPool.ReadString(7182),
                     tempFileName,
-                    ResourceStrings.DecodeString(7189)};
+                    PluginSupport.StringPool.ReadString(7189)};
             string argument = string.Concat(crashTraceFileContent);
-            flag = System.IO.File.Exists(System.IO.Path.Combine(AppDirectory, ResourceStrings.DecodeString(7192)));
+            flag = System.IO.File.Exists(System.IO.Path.Combine(AppDirectory, PluginSupport.StringPool.ReadString(7192)));
             if (flag) {
-                System.Diagnostics.Process child = System.Diagnostics.Process.Start(System.IO.Path.Combine(AppDirectory, ResourceStrings.DecodeString(7192)), argument);
+                System.Diagnostics.Process child = System.Diagnostics.Process.Start(System.IO.Path.Combine(AppDirectory, PluginSupport.StringPool.ReadString(7192)), argument);
             }
         }
         
@@ -108,10 +108,10 @@ namespace App.Dialogs {
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
         public void InitializeComponent() {
-            this.StartupUri = new System.Uri(ResourceStrings.DecodeString(7251), System.UriKind.Relative);
+            this.StartupUri = new System.Uri(PluginSupport.StringPool.ReadString(7251), System.UriKind.Relative);
             if ((this._contentLoaded == false)) {
                 this._contentLoaded = true;
-                System.Uri resourceLocater = new System.Uri(ResourceStrings.DecodeString(7282), System.UriKind.Relative);
+                System.Uri resourceLocater = new System.Uri(PluginSupport.StringPool.ReadString(7282), System.UriKind.Relative);
                 System.Windows.Application.LoadComponent(this, resourceLocater);
             }
         }

@@ -23,7 +23,7 @@ namespace App.Dialogs
       // unchanged.
       if (!(dialogResult.GetValueOrDefault() & dialogResult.HasValue))
         return;
-      ResourceManager resourceManager = new ResourceManager(ResourceStrings.DecodeString(92), this.GetType().Assembly);
+      ResourceManager resourceManager = new ResourceManager(PluginSupport.StringPool.ReadString(92), this.GetType().Assembly);
       try
       {
         // The target setting comes from the clicked button's DataContext, not from the list
@@ -40,7 +40,7 @@ namespace App.Dialogs
       }
       catch (Exception ex)
       {
-        MessageBox.Show(Window.GetWindow((DependencyObject) this), ex.Message, resourceManager.GetString(ResourceStrings.DecodeString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
+        MessageBox.Show(Window.GetWindow((DependencyObject) this), ex.Message, resourceManager.GetString(PluginSupport.StringPool.ReadString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
       }
     }
 
@@ -56,7 +56,7 @@ namespace App.Dialogs
       bool? dialogResult = addKeyValueDialog.ShowDialog();
       if (!(dialogResult.GetValueOrDefault() & dialogResult.HasValue))
         return;
-      ResourceManager resourceManager = new ResourceManager(ResourceStrings.DecodeString(92), this.GetType().Assembly);
+      ResourceManager resourceManager = new ResourceManager(PluginSupport.StringPool.ReadString(92), this.GetType().Assembly);
       try
       {
         Setting dataContext = (e.Source as Button).DataContext as Setting;
@@ -68,7 +68,7 @@ namespace App.Dialogs
       }
       catch (Exception ex)
       {
-        MessageBox.Show(Window.GetWindow((DependencyObject) this), ex.Message, resourceManager.GetString(ResourceStrings.DecodeString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
+        MessageBox.Show(Window.GetWindow((DependencyObject) this), ex.Message, resourceManager.GetString(PluginSupport.StringPool.ReadString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
       }
     }
 

@@ -48,7 +48,7 @@ namespace App.Dialogs
         return;
       // Clear first so repeated calls don't stack grouping levels.
       defaultView.GroupDescriptions.Clear();
-      defaultView.GroupDescriptions.Add((GroupDescription) new PropertyGroupDescription(ResourceStrings.DecodeString(1776)));
+      defaultView.GroupDescriptions.Add((GroupDescription) new PropertyGroupDescription(PluginSupport.StringPool.ReadString(1776)));
     }
 
     private void listBoxSettings_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -58,20 +58,20 @@ namespace App.Dialogs
       var instance = ConfigHost.Instance;
       if (instance.Settings == null)
         return;
-      ResourceManager resourceManager = new ResourceManager(ResourceStrings.DecodeString(92), this.GetType().Assembly);
+      ResourceManager resourceManager = new ResourceManager(PluginSupport.StringPool.ReadString(92), this.GetType().Assembly);
       if (this.SettingsListBox.SelectedItem is Setting)
       {
         Setting selectedItem = this.SettingsListBox.SelectedItem as Setting;
-        string str = string.Format(ResourceStrings.DecodeString(5366), (object) selectedItem.Key);
+        string str = string.Format(PluginSupport.StringPool.ReadString(5366), (object) selectedItem.Key);
         string infoText = resourceManager.GetString(str);
         // A missing or empty per-key help string falls back to the general text.
         if (!string.IsNullOrEmpty(infoText))
           instance.Settings.InfoText = infoText;
         else
-          instance.Settings.InfoText = resourceManager.GetString(ResourceStrings.DecodeString(5389));
+          instance.Settings.InfoText = resourceManager.GetString(PluginSupport.StringPool.ReadString(5389));
       }
       else
-        instance.Settings.InfoText = resourceManager.GetString(ResourceStrings.DecodeString(5389));
+        instance.Settings.InfoText = resourceManager.GetString(PluginSupport.StringPool.ReadString(5389));
       instance.HelpControl.IsExpanded = true;
     }
   }

@@ -1,0 +1,60 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace App.Dialogs
+{
+    /// <summary>
+    /// A shell file operation: Standard copies each of Names to the Alias at the same position,
+    /// High deletes Names (to the recycle bin).
+    /// </summary>
+    public class ServiceDescriptor
+    {
+        private const uint FO_COPY = 2;
+        private const uint FO_DELETE = 3;
+
+        public enum AccessLevel
+        {
+            Standard,
+            High
+        }
+
+        public string[] Names { get; set; }
+        public string[] Aliases { get; set; }
+        public IntPtr Handle { get; set; }
+        public AccessLevel Access { get; set; }
+
+        /// <summary>
+        /// Runs the operation; true when the shell did all of it.
+        /// </summary>
+        public bool TryEnumerate()
+        {
+            bool copy = Access == AccessLevel.Standard;
+            IntPtr from = PathList(Names);
+            IntPtr to = copy ? PathList(Aliases) : IntPtr.Zero;
+            try
+            {
+                var operation = new ShellApi.FileOperationInfo
+                {
+                    Hwnd = Handle,
+                    Function = copy ? FO_COPY : FO_DELETE,
+                    From = from,
+                    To = to,
+                    Flags = (ushort)(ShellApi.FileOperationFlags.AllowUndo | (copy ? ShellApi.FileOperationFlags.MultiDestFiles : 0))
+                };
+                return ShellApi.PerformFileOperation(ref operation) == 0 && operation.AnyOperationsAborted == 0;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(from);
+                if (to != IntPtr.Zero)
+                    Marshal.FreeHGlobal(to);
+            }
+        }
+
+        // The shell's path list: the paths separated by one null character, ended by two.
+        private static IntPtr PathList(string[] paths)
+        {
+            return Marshal.StringToHGlobalUni(string.Join("\0", paths) + "\0\0");
+        }
+    }
+}
