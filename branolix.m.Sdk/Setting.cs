@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace branolix.m.Sdk
@@ -36,19 +37,31 @@ namespace branolix.m.Sdk
             return value is T ? (T)value : defaultValue;
         }
 
+        /// <summary>
+        /// Sets the user value. A list or dictionary is stored as a copy, so a bound editor that
+        /// changes the one it read and sets it again is handed a new value and shows the change.
+        /// </summary>
         public void SetValue(object value)
         {
+            if (value is List<string>)
+                value = new List<string>((List<string>)value);
+            else if (value is Dictionary<string, string>)
+                value = new Dictionary<string, string>((Dictionary<string, string>)value);
             Value = value;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ConvertedValue)));
         }
 
         /// <summary>
-        /// The value that bound editors show and change.
+        /// The value that bound editors show and change; a choice's editor sets the chosen name.
         /// </summary>
         public object ConvertedValue
         {
             get { return GetValue(); }
-            set { SetValue(value); }
+            set
+            {
+                var choice = GetValue() as EnumValue;
+                SetValue(choice != null && value is string ? new EnumValue { Value = (string)value, Values = choice.Values } : value);
+            }
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

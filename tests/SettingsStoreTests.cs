@@ -100,6 +100,32 @@ public class SettingsStoreTests : IDisposable
         Assert.Equal(values["list"], loaded["list"].GetValue<List<string>>(null));
     }
 
+    // As the settings view's editors do: a choice's editor sets the chosen name, the list editor
+    // changes the list it reads and sets it again.
+    [Fact]
+    public void EditorsChangeTheUserValueAndLeaveTheDefault()
+    {
+        var list = ApplicationsList.LoadAppSettings(File("settings.ini",
+            "<Applications><Application Name='FrontFace.TK.Core'>" +
+            "<Setting Key='ImageStretching' Type='enum' Values='Uniform,UniformToFill,None'>Uniform</Setting>" +
+            "<Setting Key='AllowedWebSites' Type='list'><Item>a.com</Item></Setting>" +
+            "</Application></Applications>"), true, false);
+        var user = list[0].UserSettings;
+
+        user["ImageStretching"].ConvertedValue = "None";
+        var choice = user["ImageStretching"].GetValue<EnumValue>(null);
+        Assert.Equal("None", choice.Value);
+        Assert.Equal(new[] { "Uniform", "UniformToFill", "None" }, choice.Values);
+
+        var sites = (List<string>)user["AllowedWebSites"].ConvertedValue;
+        sites.Add("b.org");
+        user["AllowedWebSites"].SetValue(sites);
+        sites.Add("c.net");
+        Assert.Equal(new[] { "a.com", "b.org" }, user["AllowedWebSites"].GetValue<List<string>>(null));
+
+        Assert.Equal("Uniform", list[0].DefaultSettings["ImageStretching"].GetValue<EnumValue>(null).Value);
+    }
+
     [Fact]
     public void MissingFileGivesEmptyListAndBrokenFileThrows()
     {

@@ -413,9 +413,9 @@ namespace App.Dialogs
                     bool? folderDialogResult = pluginSettingsDialog.ShowPluginPicker();
                     if (folderDialogResult == true && pluginSettingsDialog.CurrentPlugin != null && pluginSettingsDialog.CurrentPluginInfo != null)
                     {
-                        // The file is named after the chosen plugin. WriteAllText replaces an
-                        // existing file of the same name.
-                        string newPath = System.IO.Path.Combine(SelectedPath, string.Format("{0}.ini", pluginSettingsDialog.CurrentPluginInfo.Name));
+                        // The file is named after the chosen plugin, with the extension that the
+                        // presenters read. WriteAllText replaces an existing file of the same name.
+                        string newPath = System.IO.Path.Combine(SelectedPath, string.Format("{0}.fpi", pluginSettingsDialog.CurrentPluginInfo.Name));
                         System.IO.File.WriteAllText(newPath, pluginSettingsDialog.CurrentPlugin.Parameters);
                     }
                 }
