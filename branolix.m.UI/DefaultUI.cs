@@ -33,6 +33,8 @@ namespace branolix.m.UI
 
         internal void Show()
         {
+            // A new kiosk starts with an empty menu, as the configurator's menu editor does.
+            System.IO.Directory.CreateDirectory(CurrentUI.RootPath);
             kioskWindow = new KioskWindow(this);
             kioskWindow.Show();
             kioskWindow.ShowMenu(CurrentUI.RootPath);
