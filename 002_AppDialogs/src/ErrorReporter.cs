@@ -24,9 +24,9 @@ namespace App.Dialogs
         /// </summary>
         public static bool ReportException(Exception exception, params object[] context)
         {
-            if (exception == null || exception.Data.Contains(typeof(ErrorReporter)))
+            if (exception == null || exception.Data.Contains("ErrorReporter.Reported"))
                 return exception != null;
-            exception.Data[typeof(ErrorReporter)] = true;
+            exception.Data["ErrorReporter.Reported"] = true;
             var args = new ItemEventArgs(exception);
             ExceptionThrown?.Invoke(null, args);
             return args.Cancel;
