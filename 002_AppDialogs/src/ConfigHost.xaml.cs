@@ -62,6 +62,11 @@ namespace App.Dialogs
 
         public HostSettings Settings { get; } = new HostSettings();
 
+        private System.Collections.Generic.IEnumerable<IBatchProcessor> BatchPages
+        {
+            get { return Pages.Items.Cast<TabItem>().Select(t => t.Content).OfType<IBatchProcessor>(); }
+        }
+
         private void AddPage(string header, UserControl page)
         {
             Pages.Items.Add(new TabItem { Header = header, Content = page });
@@ -69,7 +74,7 @@ namespace App.Dialogs
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            foreach (var page in Pages.Items.Cast<TabItem>().Select(t => t.Content).OfType<IBatchProcessor>())
+            foreach (var page in BatchPages)
                 page.Begin();
         }
 
@@ -80,7 +85,7 @@ namespace App.Dialogs
 
         private void ConfigHost_Closing(object sender, CancelEventArgs e)
         {
-            foreach (var page in Pages.Items.Cast<TabItem>().Select(t => t.Content).OfType<IBatchProcessor>())
+            foreach (var page in BatchPages)
                 page.Finish();
             fwp.Settings.Default.WindowPlacement = WindowPlacementStore.SavePlacement(new WindowInteropHelper(this).Handle);
             fwp.Settings.Default.Save();
