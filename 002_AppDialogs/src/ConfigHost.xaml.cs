@@ -67,6 +67,15 @@ namespace App.Dialogs
             get { return Pages.Items.Cast<TabItem>().Select(t => t.Content).OfType<IBatchProcessor>(); }
         }
 
+        /// <summary>
+        /// The menu's root folder, worked out as the Menu page does when it loads: a tab's page
+        /// loads only when its tab is first shown.
+        /// </summary>
+        private string MenuRootPath
+        {
+            get { menuEditor.Content_Loaded(this, null); return menuEditor.RootPath; }
+        }
+
         private void AddPage(string header, UserControl page)
         {
             Pages.Items.Add(new TabItem { Header = header, Content = page });
@@ -96,7 +105,7 @@ namespace App.Dialogs
         /// </summary>
         public void OpenRefExtract()
         {
-            Process.Start(menuEditor.RootPath);
+            Process.Start(MenuRootPath);
         }
 
         public void ShowHelp()
@@ -114,7 +123,7 @@ namespace App.Dialogs
             if (choice.ShowDialog() != true)
                 return;
 
-            string target = menuEditor.RootPath;
+            string target = MenuRootPath;
             if (choice.Result == LoadState.Busy)
             {
                 var folderDialog = new System.Windows.Forms.FolderBrowserDialog();

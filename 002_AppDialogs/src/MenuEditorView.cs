@@ -27,8 +27,8 @@ namespace App.Dialogs
             // Base name of the localized strings. GetString returns null for a key missing there,
             // which would leave the message box text empty.
             this.manager = new System.Resources.ResourceManager("FrontFace.TK.Configurator.Localization", this.GetType().Assembly);
-            // Settings of the selected UI are read on Loaded, not in the constructor; until then
-            // RootPath is unset.
+            // Settings of the selected UI are read on Loaded (or when the host asks for the root),
+            // not in the constructor; until then RootPath is unset.
             this.Loaded += new System.Windows.RoutedEventHandler(Content_Loaded);
             ((System.Windows.Forms.ListView)(this.shellView.ShellListView)).SelectedIndexChanged += new System.EventHandler(ShellListView_SelectedIndexChanged);
         }
@@ -96,7 +96,7 @@ namespace App.Dialogs
             this.EditItemButton.IsEnabled = false;
         }
 
-        private void Content_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        internal void Content_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
             if (this.plugin.SelectedUI != null)
             {

@@ -139,25 +139,32 @@ namespace Jam.Shell
         private void Fill()
         {
             BeginUpdate();
-            Items.Clear();
-            icons.Images.Clear();
-            if (path.Length > 0)
+            try
             {
-                var entries = Directory.EnumerateFiles(path, Filter.Length > 0 ? Filter : "*");
-                if (ShowFolders)
-                    entries = Directory.EnumerateDirectories(path).Concat(entries);
-                foreach (string entry in entries)
+                Items.Clear();
+                icons.Images.Clear();
+                // A folder that is gone (e.g. deleted while shown) lists nothing.
+                if (Directory.Exists(path))
                 {
-                    var args = new AddItemEventArgs { Item = new ShellItem { FullPath = entry }, CanAdd = true };
-                    AddItem?.Invoke(this, args);
-                    if (!args.CanAdd)
-                        continue;
-                    if (File.Exists(entry))
-                        icons.Images.Add(entry, Icon.ExtractAssociatedIcon(entry).ToBitmap());
-                    Items.Add(new ListViewItem(System.IO.Path.GetFileName(entry), entry));
+                    var entries = Directory.EnumerateFiles(path, Filter.Length > 0 ? Filter : "*");
+                    if (ShowFolders)
+                        entries = Directory.EnumerateDirectories(path).Concat(entries);
+                    foreach (string entry in entries)
+                    {
+                        var args = new AddItemEventArgs { Item = new ShellItem { FullPath = entry }, CanAdd = true };
+                        AddItem?.Invoke(this, args);
+                        if (!args.CanAdd)
+                            continue;
+                        if (File.Exists(entry))
+                            icons.Images.Add(entry, Icon.ExtractAssociatedIcon(entry).ToBitmap());
+                        Items.Add(new ListViewItem(System.IO.Path.GetFileName(entry), entry));
+                    }
                 }
             }
-            EndUpdate();
+            finally
+            {
+                EndUpdate();
+            }
         }
 
         private void RenameFile(object sender, LabelEditEventArgs e)

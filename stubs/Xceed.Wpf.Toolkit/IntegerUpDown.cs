@@ -1,5 +1,5 @@
 // Stand-in for the WPF toolkit's IntegerUpDown and DoubleUpDown: a text box for a number; the Up
-// and Down keys and the mouse wheel step it by one. Value is two-way by default.
+// and Down keys step it by one. Value is two-way by default.
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
@@ -49,12 +49,6 @@ namespace Xceed.Wpf.Toolkit
                 e.Handled = true;
             }
             base.OnPreviewKeyDown(e);
-        }
-
-        protected override void OnMouseWheel(MouseWheelEventArgs e)
-        {
-            Value = Step(Value, e.Delta > 0 ? 1 : -1);
-            e.Handled = true;
         }
     }
 

@@ -29,7 +29,8 @@ namespace Xceed.Wpf.Toolkit
         {
             base.OnTextChanged(e);
             editing = true;
-            Text = new TextRange(Document.ContentStart, Document.ContentEnd).Text.TrimEnd('\r', '\n');
+            // Written back as the current value, so a one-way binding on Text stays in place.
+            SetCurrentValue(TextProperty, new TextRange(Document.ContentStart, Document.ContentEnd).Text.TrimEnd('\r', '\n'));
             editing = false;
         }
     }
