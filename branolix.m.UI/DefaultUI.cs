@@ -40,6 +40,16 @@ namespace branolix.m.UI
             kioskWindow.ShowMenu(CurrentUI.RootPath);
         }
 
+        /// <summary>
+        /// Shows the content's page on the tool bar and the title bar, after loading and after
+        /// every page turn.
+        /// </summary>
+        public void SetPageCounter(int current, int count)
+        {
+            contentWindow.ToolBar.SetPageCounter(current, count);
+            contentWindow.TitleBar.SetPageCounter(current, count);
+        }
+
         internal void ShowContent(MenuItem item)
         {
             if (contentWindow == null)
@@ -63,12 +73,12 @@ namespace branolix.m.UI
 
             contentWindow.TitleBar.MenuTitle = contentWindow.ToolBar.MenuTitle = item.Name;
             if (presenter.PageCount > 0)
-            {
-                contentWindow.ToolBar.SetPageCounter(presenter.CurrentPageIndex, presenter.PageCount);
-                contentWindow.TitleBar.SetPageCounter(presenter.CurrentPageIndex, presenter.PageCount);
-            }
+                SetPageCounter(presenter.CurrentPageIndex, presenter.PageCount);
             else
+            {
                 contentWindow.ToolBar.HideNavigationButtons();
+                contentWindow.TitleBar.PageCounter = "";
+            }
 
             if (presenter.AllowKeyboard)
                 contentWindow.ToolBar.ShowKeyboardButton();

@@ -50,8 +50,13 @@ public class SettingsStoreTests : IDisposable
     public void SaveWritesUserValuesOnlyAndDefaultsSeparately()
     {
         var list = LoadDefaultsAndUser();
-        list[0].UserSettings["MultiScreen"].SetValue(true);
         string userPath = Path.Combine(folder, "user.ini");
+        // MultiScreen has no user value yet: it is left out and keeps falling back to its default.
+        Assert.True(ApplicationsList.Save(list, null, userPath, true, false));
+        var unchanged = ApplicationsList.LoadAppSettings(userPath, false, true)[0].UserSettings;
+        Assert.Equal("D:\\content", Assert.Single(unchanged).GetValue<string>(null));
+
+        list[0].UserSettings["MultiScreen"].SetValue(true);
         Assert.True(ApplicationsList.Save(list, null, userPath, true, false));
 
         var saved = ApplicationsList.LoadAppSettings(userPath, false, true)[0].UserSettings;

@@ -65,14 +65,14 @@ namespace branolix.FrontFace.TK.UI.Metro
             bool success = _ui.ContentViewer.CurrentUI.PreviousPage();
             // The counter is refreshed from the viewer whether or not the page changed, so it
             // shows the actual index.
-            SetPageCounter(_ui.ContentViewer.CurrentUI.CurrentPageIndex, _ui.ContentViewer.CurrentUI.PageCount);
+            _ui.SetPageCounter(_ui.ContentViewer.CurrentUI.CurrentPageIndex, _ui.ContentViewer.CurrentUI.PageCount);
         }
 
         public void NextPage()
         {
             _ui.AllowShowingPINCodeDialog = false;
             bool success = _ui.ContentViewer.CurrentUI.NextPage();
-            SetPageCounter(_ui.ContentViewer.CurrentUI.CurrentPageIndex, _ui.ContentViewer.CurrentUI.PageCount);
+            _ui.SetPageCounter(_ui.ContentViewer.CurrentUI.CurrentPageIndex, _ui.ContentViewer.CurrentUI.PageCount);
         }
 
         /// <summary>

@@ -159,9 +159,10 @@ namespace branolix.FrontFace.TK.ContentPresenters
             // video beats web, web beats plugins, whatever else the folder holds.
             bool xps = files.Where(f => f.ToLower().EndsWith(".xps"))
                                            .FirstOrDefault() != null;
-            // Files ending in icon.png are left out, so a folder holding only its icon counts as
-            // having no pictures.
+            // Files ending in icon.png are left out, and so are the menu entry's start.bmp and
+            // background.jpg, so a folder holding only its icon counts as having no pictures.
             var Pictures = files.Where(f => !f.ToLower().EndsWith("icon.png")
+                                            && Path.GetFileName(f).ToLower() != "start.bmp" && Path.GetFileName(f).ToLower() != "background.jpg"
                                             && (f.ToLower().EndsWith(".png")
                                             || f.ToLower().EndsWith(".jpg")
                                             || f.ToLower().EndsWith(".jpeg")

@@ -125,6 +125,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
         {
             this.pictures = Directory.EnumerateFiles(folder, "*.*", SearchOption.TopDirectoryOnly)
                                 .Where(f => !f.ToLower().EndsWith("icon.png")
+                                            && Path.GetFileName(f).ToLower() != "start.bmp" && Path.GetFileName(f).ToLower() != "background.jpg"
                                             && (f.ToLower().EndsWith(".png")
                                             || f.ToLower().EndsWith(".jpg")
                                             || f.ToLower().EndsWith(".jpeg")

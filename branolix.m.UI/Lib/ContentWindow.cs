@@ -8,17 +8,15 @@ using branolix.m.UI.Sections.Titlebars;
 namespace branolix.m.UI.Lib
 {
     /// <summary>
-    /// The UI's own ContentViewer control and the content viewer inside it.
+    /// The content viewer inside the UI's own ContentViewer control.
     /// </summary>
     public class ContentViewerSection
     {
         internal ContentViewerSection(UserControl view)
         {
-            View = view;
             CurrentUI = FindPresenter(view);
         }
 
-        public UserControl View { get; private set; }
         public IContentPresenter CurrentUI { get; private set; }
 
         private static IContentPresenter FindPresenter(object element)

@@ -11,8 +11,10 @@ namespace branolix.m.UI.Lib
 {
     /// <summary>
     /// The full-screen menu: one tile per folder of the shown menu folder (folders whose name
-    /// starts with "." are left out); a folder with subfolders opens as a submenu, any other one
-    /// shows its content. Leaving asks for the PIN while the DefaultUI allows it.
+    /// starts with "." are left out), on the folder's background.jpg; a folder with subfolders
+    /// opens as a submenu, any other one shows its content. The default menu also offers the
+    /// language menus (the folders below LanguagePath). Leaving asks for the PIN while the
+    /// DefaultUI allows it.
     /// </summary>
     public class KioskWindow : Window
     {
@@ -37,7 +39,7 @@ namespace branolix.m.UI.Lib
             root.Children.Add(new ScrollViewer { Content = tiles });
             Content = root;
 
-            back.Click += (s, e) => ShowMenu(Path.GetDirectoryName(folder));
+            back.Click += (s, e) => Back();
             KeyDown += (s, e) => { if (e.Key == Key.Escape) Close(); };
             Closing += (s, e) => e.Cancel = !(ui.AllowShowingPINCodeDialog && new PinEntryWindow { Owner = this }.ShowPinDialog() == true);
             Closed += (s, e) => Application.Current?.Shutdown();
@@ -48,21 +50,47 @@ namespace branolix.m.UI.Lib
             folder = menuFolder;
             ui.AllowShowingPINCodeDialog = true;
             bool isRoot = folder == ui.CurrentUI.RootPath;
+            bool isDefaultRoot = folder == ui.CurrentUI.DefaultRootPath;
             title.Text = isRoot ? "" : MenuItem.GetItem(folder, ui.CurrentUI.RootPath).Name;
-            back.Visibility = isRoot ? Visibility.Collapsed : Visibility.Visible;
+            back.Visibility = isDefaultRoot ? Visibility.Collapsed : Visibility.Visible;
+
+            // The menu folder's own background picture, as the configurator's item editor writes it.
+            var background = MenuItem.LoadImage(Path.Combine(folder, "background.jpg"));
+            if (background != null)
+                Background = new ImageBrush(background) { Stretch = Stretch.UniformToFill };
+            else
+                ClearValue(BackgroundProperty);
 
             tiles.Children.Clear();
             foreach (var item in Entries(folder))
-            {
-                var tile = new StackPanel();
-                tile.Children.Add(new Image { Source = item.Icon, Height = 96 });
-                tile.Children.Add(new TextBlock { Text = item.Name, FontSize = 24, HorizontalAlignment = HorizontalAlignment.Center });
-                var button = new Button { Content = tile, Width = 240, Height = 180, Margin = new Thickness(10) };
-                if (item.HasCustomColor)
-                    button.Background = new SolidColorBrush(item.BackgroundColor);
-                button.Click += (s, e) => Open(item);
-                tiles.Children.Add(button);
-            }
+                AddTile(item, () => Open(item));
+            // The default menu offers the language menus; one that is picked becomes the root.
+            if (isDefaultRoot && Directory.Exists(ui.CurrentUI.LanguagePath))
+                foreach (var language in Entries(ui.CurrentUI.LanguagePath))
+                    AddTile(language, () => { ui.CurrentUI.RootPath = language.FolderPath; ShowMenu(language.FolderPath); });
+        }
+
+        private void AddTile(MenuItem item, System.Action open)
+        {
+            var tile = new StackPanel();
+            tile.Children.Add(new Image { Source = item.Icon, Height = 96 });
+            tile.Children.Add(new TextBlock { Text = item.Name, FontSize = 24, HorizontalAlignment = HorizontalAlignment.Center });
+            var button = new Button { Content = tile, Width = 240, Height = 180, Margin = new Thickness(10) };
+            if (item.HasCustomColor)
+                button.Background = new SolidColorBrush(item.BackgroundColor);
+            button.Click += (s, e) => open();
+            tiles.Children.Add(button);
+        }
+
+        /// <summary>
+        /// Up one menu; from the top of a language menu back to the default menu.
+        /// </summary>
+        private void Back()
+        {
+            if (folder == ui.CurrentUI.RootPath)
+                ShowMenu(ui.CurrentUI.RootPath = ui.CurrentUI.DefaultRootPath);
+            else
+                ShowMenu(Path.GetDirectoryName(folder));
         }
 
         private IEnumerable<MenuItem> Entries(string menuFolder)

@@ -35,7 +35,7 @@ namespace FPS.VirtualKeyboard
         }
 
         /// <summary>
-        /// Whether the keyboard runs inside the page's own window rather than as a window of its own.
+        /// Set by the web presenter; the stand-in only keeps the value.
         /// </summary>
         public bool IsStandAlone { get; set; }
 

@@ -11,6 +11,5 @@ namespace WeatherPlugin.Properties
 
         internal static string strDescription { get { return manager.GetString("strDescription"); } }
         internal static string strDescriptionLong { get { return manager.GetString("strDescriptionLong"); } }
-        internal static string strWeatherWaitMessage { get { return manager.GetString("strWeatherWaitMessage"); } }
     }
 }

@@ -6,6 +6,7 @@ namespace branolix.m.UI.Sections.Titlebars
     public interface ITitleBar
     {
         string MenuTitle { get; set; }
+        string PageCounter { get; set; }
         void SetPageCounter(int current, int count);
     }
 }
