@@ -121,6 +121,10 @@ namespace App.Dialogs
                 this.RootPath = System.IO.Path.GetFullPath(this.RootPath);
             }
 
+            // Without a selected UI there is no root yet; the page loads again when its tab is
+            // shown after a UI has been chosen.
+            if (string.IsNullOrEmpty(this.RootPath)) return;
+
             // The folder is created so the shell list and the tree always get an existing root.
             if (!System.IO.Directory.Exists(this.RootPath))
             {
@@ -232,7 +236,7 @@ namespace App.Dialogs
             {
                 ContentKind pluginType = (newPluginDialog.lbTypeSelection.SelectedItem as TemplateEntry).Type;
 
-                IEnumerable<string> availableFiles = System.IO.Directory.EnumerateFiles(this.SelectedPath, "*.*");
+                IEnumerable<string> availableFiles = System.IO.Directory.EnumerateFiles(this.shellView.ShellListView.Path, "*.*");
 
                 string validExtensions = PluginSupport.StringPool.ReadString(3732);
                 string validImageExtensions = PluginSupport.StringPool.ReadString(3994);
@@ -367,8 +371,9 @@ namespace App.Dialogs
                     bool? urlDialogResult = urlDialog.ShowDialog();
                     if (urlDialogResult == true)
                     {
-                        // The URL is saved under a fixed file name in the selected menu folder.
-                        urlDialog.SaveUrlToFile(System.IO.Path.Combine(SelectedPath, PluginSupport.StringPool.ReadString(4712)));
+                        // The URL is saved under a fixed file name in the folder shown in the
+                        // shell list.
+                        urlDialog.SaveUrlToFile(System.IO.Path.Combine(this.shellView.ShellListView.Path, PluginSupport.StringPool.ReadString(4712)));
                     }
                 }
                 else if (pluginType == ContentKind.Pdf)
@@ -391,8 +396,8 @@ namespace App.Dialogs
 
                             ServiceDescriptor varaiblesShellOperation = new ServiceDescriptor();
                             varaiblesShellOperation.Names = new string[] { sourceName };
-                            // The target is a fixed name in the selected menu folder.
-                            varaiblesShellOperation.Aliases = new string[] { System.IO.Path.Combine(SelectedPath, PluginSupport.StringPool.ReadString(4865)) };
+                            // The target is a fixed name in the folder shown in the shell list.
+                            varaiblesShellOperation.Aliases = new string[] { System.IO.Path.Combine(this.shellView.ShellListView.Path, PluginSupport.StringPool.ReadString(4865)) };
                             varaiblesShellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
                             varaiblesShellOperation.Access = ServiceDescriptor.AccessLevel.Standard;
                             bool variablesShellOperation = varaiblesShellOperation.TryEnumerate();
@@ -415,7 +420,7 @@ namespace App.Dialogs
                     {
                         // The file is named after the chosen plugin, with the extension that the
                         // presenters read. WriteAllText replaces an existing file of the same name.
-                        string newPath = System.IO.Path.Combine(SelectedPath, string.Format("{0}.fpi", pluginSettingsDialog.CurrentPluginInfo.Name));
+                        string newPath = System.IO.Path.Combine(this.shellView.ShellListView.Path, string.Format("{0}.fpi", pluginSettingsDialog.CurrentPluginInfo.Name));
                         System.IO.File.WriteAllText(newPath, pluginSettingsDialog.CurrentPlugin.Parameters);
                     }
                 }

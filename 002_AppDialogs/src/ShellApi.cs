@@ -95,7 +95,7 @@ namespace App.Dialogs
         [DllImport("shell32.dll", EntryPoint = "SHAddToRecentDocs")]
         public static extern void AddToRecentDocs(uint flags, [MarshalAs(UnmanagedType.LPWStr)] string item);
 
-        [DllImport("shell32.dll", EntryPoint = "SHInvokePrinterCommand")]
+        [DllImport("shell32.dll", EntryPoint = "SHInvokePrinterCommand", CharSet = CharSet.Unicode)]
         public static extern Int32 InvokePrinterCommand(IntPtr hwnd, UInt32 action, [MarshalAs(UnmanagedType.LPWStr)] string printer, [MarshalAs(UnmanagedType.LPWStr)] string data, Int32 modal);
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace App.Dialogs
         /// BrowseForFolder returns. Otherwise the collector can free it while the dialog still
         /// calls back.
         /// </summary>
-        public delegate int BrowseCallback(IntPtr hwnd, uint uMsg, int lParam, int lpData);
+        public delegate int BrowseCallback(IntPtr hwnd, uint uMsg, IntPtr lParam, IntPtr lpData);
         #endregion
 
         #region static method
@@ -332,7 +332,7 @@ namespace App.Dialogs
             public uint Flags;
             [MarshalAs(UnmanagedType.FunctionPtr)] 
             public BrowseCallback Callback;
-            public int CallbackData;
+            public IntPtr CallbackData;
             public int ImageIndex;
         }
 
@@ -343,23 +343,34 @@ namespace App.Dialogs
         }
 
         /// <summary>
-        /// The fields from offset 4 overlap, so writing one overwrites the others. Only the one
-        /// selected by Type holds a meaningful value, and Offset covers only the low 32 bits of the
-        /// pointer-sized fields.
+        /// Type, then the union in StrRetValue, which starts at the next pointer boundary (offset 4
+        /// in a 32-bit process, 8 in a 64-bit one).
         /// </summary>
-        [StructLayout(LayoutKind.Explicit)]
+        [StructLayout(LayoutKind.Sequential)]
         public struct StrRet
         {
-            [FieldOffset(0)]
             public uint Type;
-            [FieldOffset(4)]
+            public StrRetValue Value;
+        }
+
+        /// <summary>
+        /// The fields overlap, so writing one overwrites the others. Only the one selected by Type
+        /// holds a meaningful value, and Offset covers only the low 32 bits of the pointer-sized
+        /// fields. InlineString is the 260-byte string that the shell may return in place.
+        /// </summary>
+        [StructLayout(LayoutKind.Explicit)]
+        public unsafe struct StrRetValue
+        {
+            [FieldOffset(0)]
             public IntPtr OleString;
-            [FieldOffset(4)]
+            [FieldOffset(0)]
             public IntPtr StringPointer;
-            [FieldOffset(4)]
+            [FieldOffset(0)]
             public UInt32 Offset;
-            [FieldOffset(4)]
+            [FieldOffset(0)]
             public IntPtr Reference;
+            [FieldOffset(0)]
+            public fixed byte InlineString[260];
         }
 
         #endregion

@@ -79,6 +79,8 @@ namespace App.Dialogs
 
                 string applicationsListPath = Path.Combine(uiInfo.Directory, ".ini");
                 string applicationsListUserPath = Path.Combine(uiInfo.Directory, "user.ini");
+                // The previous interface's settings are never saved into this one's user.ini.
+                _uiSettings = null;
 
                 if (File.Exists(applicationsListPath) == true)
                 {
@@ -100,9 +102,15 @@ namespace App.Dialogs
                     }
                     catch
                     {
+                        _uiSettings = null;
                         SettingsPanel.BindSettings(null);
                         SettingsGroup.Visibility = System.Windows.Visibility.Collapsed;
                     }
+                }
+                else
+                {
+                    SettingsPanel.BindSettings(null);
+                    SettingsGroup.Visibility = System.Windows.Visibility.Collapsed;
                 }
             }
             else

@@ -48,11 +48,12 @@ namespace App.Dialogs
         }
         /// <summary>
         /// The sender must be a Window; attaching this to any other element throws an
-        /// InvalidCastException.
+        /// InvalidCastException. Only False removes the icon.
         /// </summary>
         private static void OnShowIconChanged(DependencyObject s, DependencyPropertyChangedEventArgs e)
         {
-            HookSourceInitialized((Window)s);
+            if (!(bool)e.NewValue)
+                HookSourceInitialized((Window)s);
         }
         public static void HookSourceInitialized(Window target)
         {

@@ -55,16 +55,16 @@ namespace App.Dialogs
                     {
                         var bmp = new BitmapImage();
                         bmp.BeginInit();
-                        // OnLoad decodes the whole image during EndInit, so the stream can be
-                        // closed right after and the file is not held open. That lets OK overwrite
-                        // or delete start.bmp later. Closing the stream earlier than EndInit would
-                        // leave the image empty.
+                        // OnLoad decodes the whole image during EndInit, so the stream is closed
+                        // right after, also when decoding fails, and the file is not held open.
+                        // That lets OK overwrite or delete start.bmp later. Closing the stream
+                        // earlier than EndInit would leave the image empty.
                         bmp.CacheOption = BitmapCacheOption.OnLoad;
-                        var stream = new FileStream(this.IconPath, FileMode.Open, FileAccess.Read);
-                        bmp.StreamSource = stream;
-                        bmp.EndInit();
-                        bmp.StreamSource.Close();
-                        bmp.StreamSource.Dispose();
+                        using (var stream = new FileStream(this.IconPath, FileMode.Open, FileAccess.Read))
+                        {
+                            bmp.StreamSource = stream;
+                            bmp.EndInit();
+                        }
                         iconImage.Source = bmp;
                     }
                     catch { }
@@ -87,11 +87,11 @@ namespace App.Dialogs
                         var bmp = new BitmapImage();
                         bmp.BeginInit();
                         bmp.CacheOption = BitmapCacheOption.OnLoad;
-                        var stream = new FileStream(this.BackgroundPath, FileMode.Open, FileAccess.Read);
-                        bmp.StreamSource = stream;
-                        bmp.EndInit();
-                        bmp.StreamSource.Close();
-                        bmp.StreamSource.Dispose();
+                        using (var stream = new FileStream(this.BackgroundPath, FileMode.Open, FileAccess.Read))
+                        {
+                            bmp.StreamSource = stream;
+                            bmp.EndInit();
+                        }
                         backgroundImage.Source = bmp;
                     }
                     catch { }
@@ -157,10 +157,10 @@ namespace App.Dialogs
                         string path = name;
                         if (colorEnabledCheckBox.IsChecked.GetValueOrDefault())
                         {
-                            // The colour becomes part of the folder name after a "|". For example,
-                            // "Games" with red gives "Games|#FFFF0000", because Color.ToString()
-                            // yields #AARRGGBB.
-                            path += "|" + colorPicker.SelectedColor.ToString();
+                            // The colour becomes the end of the folder name ("|" is not allowed in
+                            // Windows folder names). For example, "Games" with red gives
+                            // "Games#FFFF0000", because Color.ToString() yields #AARRGGBB.
+                            path += colorPicker.SelectedColor.ToString();
                         }
 
                         path = System.IO.Path.Combine(RootPath, path);
@@ -200,13 +200,14 @@ namespace App.Dialogs
                         else
                             name = branolix.m.UI.MenuItem.Rename(m_description, null, name, string.Empty);
                     }
+
+                    DialogResult = true;
                 }
                 catch (Exception ex)
                 {
+                    // The dialog stays open, so the caller does not take a failed change as done.
                     MessageBoxResult box = MessageBox.Show(Window.GetWindow(this), ex.Message, manager.GetString("guiStringError"), MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
-
-                DialogResult = true;
             }
         }
 
@@ -231,11 +232,11 @@ namespace App.Dialogs
                     var bmp = new BitmapImage();
                     bmp.BeginInit();
                     bmp.CacheOption = BitmapCacheOption.OnLoad;
-                    var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
-                    bmp.StreamSource = stream;
-                    bmp.EndInit();
-                    bmp.StreamSource.Close();
-                    bmp.StreamSource.Dispose();
+                    using (var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read))
+                    {
+                        bmp.StreamSource = stream;
+                        bmp.EndInit();
+                    }
                     iconImage.Source = bmp;
                 }
                 catch { }
@@ -261,11 +262,11 @@ namespace App.Dialogs
                     var bmp = new BitmapImage();
                     bmp.BeginInit();
                     bmp.CacheOption = BitmapCacheOption.OnLoad;
-                    var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
-                    bmp.StreamSource = stream;
-                    bmp.EndInit();
-                    bmp.StreamSource.Close();
-                    bmp.StreamSource.Dispose();
+                    using (var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read))
+                    {
+                        bmp.StreamSource = stream;
+                        bmp.EndInit();
+                    }
                     iconImage.Source = bmp;
                 }
                 catch { }
@@ -300,11 +301,11 @@ namespace App.Dialogs
                     var bmp = new BitmapImage();
                     bmp.BeginInit();
                     bmp.CacheOption = BitmapCacheOption.OnLoad;
-                    var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
-                    bmp.StreamSource = stream;
-                    bmp.EndInit();
-                    bmp.StreamSource.Close();
-                    bmp.StreamSource.Dispose();
+                    using (var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read))
+                    {
+                        bmp.StreamSource = stream;
+                        bmp.EndInit();
+                    }
                     backgroundImage.Source = bmp;
                 }
                 catch { }
@@ -329,11 +330,11 @@ namespace App.Dialogs
                     var bmp = new BitmapImage();
                     bmp.BeginInit();
                     bmp.CacheOption = BitmapCacheOption.OnLoad;
-                    var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read);
-                    bmp.StreamSource = stream;
-                    bmp.EndInit();
-                    bmp.StreamSource.Close();
-                    bmp.StreamSource.Dispose();
+                    using (var stream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read))
+                    {
+                        bmp.StreamSource = stream;
+                        bmp.EndInit();
+                    }
                     backgroundImage.Source = bmp;
                 }
                 catch { }

@@ -109,11 +109,11 @@ public partial class FolderTreeControl : UserControl {
             // Only items already loaded are searched. Folders under a node that still holds the
             // placeholder are not in the tree, so events for them are ignored and picked up by the
             // next expand. The root has no Parent and is never removed here.
-            MenuItem itemToRemove = MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == e.FullPath).FirstOrDefault();
+            // Watcher events arrive on worker threads, and the bound collections must be read
+            // and changed on the UI thread. Invoke waits until the work is done, so the lock
+            // covers the tree update as well as the lookup.
+            MenuItem itemToRemove = Application.Current.Dispatcher.Invoke(() => MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == e.FullPath).FirstOrDefault());
             if (itemToRemove != null && itemToRemove.Parent != null) {
-                // Watcher events arrive on worker threads, and the bound collections must be
-                // changed on the UI thread. Invoke waits until the change is done, so the lock
-                // covers the tree update as well as the lookup.
                 Application.Current.Dispatcher.Invoke(new Action(() => itemToRemove.Parent.SubItems.Remove(itemToRemove)));
             }
         }
@@ -128,7 +128,7 @@ public partial class FolderTreeControl : UserControl {
             if (parentDirectory == null) {
                 return;
             }
-            MenuItem parentItem = MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == parentDirectory.FullName).FirstOrDefault();
+            MenuItem parentItem = Application.Current.Dispatcher.Invoke(() => MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == parentDirectory.FullName).FirstOrDefault());
             if (parentItem != null) {
                 Application.Current.Dispatcher.Invoke(new Action(() => this.AddCreatedItem(parentItem, e)));
             }
@@ -144,7 +144,7 @@ public partial class FolderTreeControl : UserControl {
             if (parentDirectory == null) {
                 return;
             }
-            MenuItem parentItem = MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == parentDirectory.FullName).FirstOrDefault();
+            MenuItem parentItem = Application.Current.Dispatcher.Invoke(() => MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == parentDirectory.FullName).FirstOrDefault());
             if (parentItem != null) {
                 Application.Current.Dispatcher.Invoke(new Action(() => this.AddRenamedItem(parentItem, e)));
             }
@@ -158,7 +158,9 @@ public partial class FolderTreeControl : UserControl {
     }
 
     private void fileWatcher_Renamed(object sender, RenamedEventArgs e) {
+        // A metadata file renamed to another name changes its folder too.
         this.RefreshFolderOf(e.FullPath);
+        this.RefreshFolderOf(e.OldFullPath);
     }
 
     private void fileWatcher_Deleted(object sender, FileSystemEventArgs e) {
@@ -186,7 +188,7 @@ public partial class FolderTreeControl : UserControl {
         if (parentDirectory == null) {
             return;
         }
-        MenuItem parentItem = MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == parentDirectory.FullName).FirstOrDefault();
+        MenuItem parentItem = Application.Current.Dispatcher.Invoke(() => MenuItemExtensions.Flatten(this.MenuItems[0]).Where(item => item.FolderPath == parentDirectory.FullName).FirstOrDefault());
         if (parentItem != null) {
             Application.Current.Dispatcher.Invoke(new Action(() => this.AddChangedItem(parentItem, changedPath)));
         }
@@ -394,6 +396,7 @@ public partial class FolderTreeControl : UserControl {
             this.FileWatcher.Created -= new FileSystemEventHandler(this.fileWatcher_Created);
             this.FileWatcher.Deleted -= new FileSystemEventHandler(this.fileWatcher_Deleted);
             this.FileWatcher.Renamed -= new RenamedEventHandler(this.fileWatcher_Renamed);
+            this.FileWatcher.Dispose();
         }
     }
 
