@@ -25,9 +25,9 @@ namespace branolix.FrontFace.TK.UI.Metro
             };
 
             // Idle time is the current tick count minus the last-input tick, e.g. 90000 - 60000 ms
-            // = 30 s.
+            // = 30 s. The unchecked uint subtraction stays correct when the tick count wraps.
             return GetLastInputInfo(ref info)
-                ? TimeSpan.FromMilliseconds(Environment.TickCount - info.Time)
+                ? TimeSpan.FromMilliseconds(unchecked((uint)Environment.TickCount - info.Time))
                 : throw new System.ComponentModel.Win32Exception(Marshal.GetLastWin32Error());
         }
     }
