@@ -186,8 +186,8 @@ namespace branolix.FrontFace.TK.ContentPresenters
                                            .FirstOrDefault() != null;
 
             // Manipulation is enabled by default and turned off only for video and web, whose
-            // controls take their own input.
-            gridMain.IsManipulationEnabled = true;
+            // controls take their own input. Unrecognised content leaves it as it is.
+            bool manipulationEnabled = true;
             //create UserControl, needs implementation of IMediaControl
             if (xps)
             {
@@ -201,12 +201,12 @@ namespace branolix.FrontFace.TK.ContentPresenters
             else if (video)
             {
                 control = new VideoUserControl();
-                this.gridMain.IsManipulationEnabled = false;
+                manipulationEnabled = false;
             }
             else if (web)
             {
                 control = new WebUserControl();
-                this.gridMain.IsManipulationEnabled = false;
+                manipulationEnabled = false;
             }
             else if (plugin)
             {
@@ -214,6 +214,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
             }
             else
                 return false;
+            gridMain.IsManipulationEnabled = manipulationEnabled;
 
             // The old presenter is stopped before the field is replaced, or its playback would go
             // on with no reference left to stop it.

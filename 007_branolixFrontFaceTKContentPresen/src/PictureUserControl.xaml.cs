@@ -78,14 +78,14 @@ namespace branolix.FrontFace.TK.ContentPresenters
                 var bitmapImage = new BitmapImage();
                 //make sure the source isn't locked by reading all bytes imediately and closing the stream
                 bitmapImage.BeginInit();
-                // OnLoad reads the whole file inside EndInit, so the stream can be closed right
-                // away and the file is not kept locked.
+                // OnLoad reads the whole file inside EndInit, so the stream is closed right away,
+                // also when decoding fails, and the file is not kept locked.
                 bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
-                FileStream fileStream = new FileStream(file.LocalPath, FileMode.Open, FileAccess.Read);
-                bitmapImage.StreamSource = fileStream;
-                bitmapImage.EndInit();
-                bitmapImage.StreamSource.Close();
-                bitmapImage.StreamSource.Dispose();
+                using (FileStream fileStream = new FileStream(file.LocalPath, FileMode.Open, FileAccess.Read))
+                {
+                    bitmapImage.StreamSource = fileStream;
+                    bitmapImage.EndInit();
+                }
 
                 newImage.Source = bitmapImage;
                 //set stretch

@@ -12,11 +12,13 @@ namespace branolix.FrontFace.TK.ContentPresenters
         
 
         /// <summary>
-        /// FindWindow takes a window class name and an optional caption; a null caption matches any
-        /// window of that class.
+        /// FindWindowEx takes the window to search after, a window class name and an optional
+        /// caption; a null caption matches any window of that class.
         /// </summary>
         [DllImport("user32.dll", SetLastError = true)]
-        static extern IntPtr FindWindow(string id, string caption);
+        static extern IntPtr FindWindowEx(IntPtr parent, IntPtr after, string id, string caption);
+        [DllImport("user32.dll")]
+        static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
         [DllImport("user32.dll")]
         static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wp, IntPtr lp);
         /// <summary>
@@ -223,12 +225,14 @@ namespace branolix.FrontFace.TK.ContentPresenters
 
         static void hideBrowserUploadDialog()
         {
-            // Looks up the first top-level window of class "#32770" and sends it message number
-            // 0x10; nothing is sent if no such window exists when this runs.
-            IntPtr windowsPtr = FindWindow("#32770", null);
-            if (!windowsPtr.Equals(IntPtr.Zero))
+            // Looks up the top-level windows of class "#32770" and sends those of this process
+            // message number 0x10; dialogs of other programs are left alone, and nothing is sent if
+            // no such window exists when this runs.
+            IntPtr windowsPtr = IntPtr.Zero;
+            while (!(windowsPtr = FindWindowEx(IntPtr.Zero, windowsPtr, "#32770", null)).Equals(IntPtr.Zero))
             {
-                SendMessage(windowsPtr, SET_FEATURE_ON_THREAD_INTRANET, IntPtr.Zero, IntPtr.Zero);
+                if (GetWindowThreadProcessId(windowsPtr, out uint processId) != 0 && processId == (uint)System.Diagnostics.Process.GetCurrentProcess().Id)
+                    SendMessage(windowsPtr, SET_FEATURE_ON_THREAD_INTRANET, IntPtr.Zero, IntPtr.Zero);
             }
         }
 

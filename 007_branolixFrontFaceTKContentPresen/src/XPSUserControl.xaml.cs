@@ -121,6 +121,8 @@ namespace branolix.FrontFace.TK.ContentPresenters
                 xpsDocumentViewerControl.PageNumber = 0;
                 xpsDocumentViewerControl.DocumentPaginator = xpsDoc.GetFixedDocumentSequence().DocumentPaginator;
                 CloseXps();
+                // The new document is closed in turn when the next one is loaded.
+                xps = xpsDoc;
                 // PageCount is taken from the paginator, so it is only correct once pagination has
                 // finished.
                 pageCount = xpsDocumentViewerControl.DocumentPaginator.PageCount;
