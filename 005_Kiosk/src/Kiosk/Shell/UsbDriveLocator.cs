@@ -32,17 +32,19 @@ namespace Kiosk.Shell
         }
         private void FindDeviceId()
         {
-            ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher(PluginSupport.StringPool.ReadString(970));
-            foreach (ManagementObject partitionLink in partitionSearcher.Get())
+            using (ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher(PluginSupport.StringPool.ReadString(970)))
+            using (ManagementObjectCollection partitionLinks = partitionSearcher.Get())
+            foreach (ManagementObject partitionLink in partitionLinks)
             {
                 // The first comma-separated part of the partition name has its first six
                 // characters dropped, and what is left is used as the disk number.
                 string logicalName = GetDelimitedValue(partitionLink[PluginSupport.StringPool.ReadString(1055)].ToString()); string partitionName = GetDelimitedValue(partitionLink[PluginSupport.StringPool.ReadString(1074)].ToString()); char[] separators = new char[1]; separators[0] = ','; string[] partitionParts = partitionName.Split(separators); string diskNumber = partitionParts[0].Remove(0, 6).Trim();
                 if (logicalName == driveName)
                 {
-                    ManagementObjectSearcher diskSearcher = new ManagementObjectSearcher(PluginSupport.StringPool.ReadString(1095));
+                    using (ManagementObjectSearcher diskSearcher = new ManagementObjectSearcher(PluginSupport.StringPool.ReadString(1095)))
+                    using (ManagementObjectCollection disks = diskSearcher.Get())
                     // If several disks match, the last one wins.
-                    foreach (ManagementObject disk in diskSearcher.Get()) { if (disk[PluginSupport.StringPool.ReadString(1154)].ToString() == PluginSupport.StringPool.ReadString(1163) + diskNumber & disk[PluginSupport.StringPool.ReadString(1198)].ToString() == PluginSupport.StringPool.ReadString(1225)) { deviceId = ParseDeviceId(disk[PluginSupport.StringPool.ReadString(1232)].ToString()); } }
+                    foreach (ManagementObject disk in disks) { if (disk[PluginSupport.StringPool.ReadString(1154)].ToString() == PluginSupport.StringPool.ReadString(1163) + diskNumber & disk[PluginSupport.StringPool.ReadString(1198)].ToString() == PluginSupport.StringPool.ReadString(1225)) { deviceId = ParseDeviceId(disk[PluginSupport.StringPool.ReadString(1232)].ToString()); } }
                 }
             }
         }
