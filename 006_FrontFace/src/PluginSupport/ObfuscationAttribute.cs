@@ -45,9 +45,11 @@ namespace PluginSupport
 			// simple name.
 			if (args.Name.StartsWith(resourceName))
 			{
-				Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(resourceName);
-				byte[] array = ResourceDecoder.DecodeResource(0, manifestResourceStream);
-				return Assembly.Load(array);
+				using (Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(resourceName))
+				{
+					byte[] array = ResourceDecoder.DecodeResource(0, manifestResourceStream);
+					return Assembly.Load(array);
+				}
 			}
 
 			return null;
