@@ -228,10 +228,12 @@ namespace branolix.FrontFace.TK.ContentPresenters
             // Looks up the top-level windows of class "#32770" and sends those of this process
             // message number 0x10; dialogs of other programs are left alone, and nothing is sent if
             // no such window exists when this runs.
+            uint currentProcessId = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
             IntPtr windowsPtr = IntPtr.Zero;
             while (!(windowsPtr = FindWindowEx(IntPtr.Zero, windowsPtr, "#32770", null)).Equals(IntPtr.Zero))
             {
-                if (GetWindowThreadProcessId(windowsPtr, out uint processId) != 0 && processId == (uint)System.Diagnostics.Process.GetCurrentProcess().Id)
+                GetWindowThreadProcessId(windowsPtr, out uint processId);
+                if (processId == currentProcessId)
                     SendMessage(windowsPtr, SET_FEATURE_ON_THREAD_INTRANET, IntPtr.Zero, IntPtr.Zero);
             }
         }
