@@ -5,7 +5,7 @@ using branolix.Controls.WeatherChart;
 namespace WeatherPlugin
 {
     /// <summary>
-    /// Interaction logic for Settings.UserControl.xaml
+    /// Interaction logic for SettingsUserControl.xaml
     /// </summary>
     public partial class SettingsUserControl : UserControl
     {

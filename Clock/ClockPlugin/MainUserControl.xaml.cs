@@ -5,7 +5,7 @@ using Clock.Styles;
 namespace ClockPlugin
 {
     /// <summary>
-    /// Interaction logic for Main.xaml
+    /// Interaction logic for MainUserControl.xaml
     /// </summary>
     public partial class MainUserControl : UserControl
     {

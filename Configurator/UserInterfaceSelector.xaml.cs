@@ -13,7 +13,7 @@ using fwp = branolix.FrontFace.TK.Configurator.Properties;
 namespace App.Dialogs
 {
     /// <summary>
-    /// Interaktionslogik für UseServerControl.xaml
+    /// Interaktionslogik für UserInterfaceSelector.xaml
     /// </summary>
     public partial class UserInterfaceSelector : UserControl, IBatchProcessor
     {

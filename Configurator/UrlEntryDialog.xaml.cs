@@ -10,7 +10,7 @@ using System.Windows.Shapes;
 namespace App.Dialogs
 {
     /// <summary>
-    /// Interaction logic for EditStartupScreenDialog.xaml
+    /// Interaction logic for UrlEntryDialog.xaml
     /// </summary>
     public partial class UrlEntryDialog : Window
     {

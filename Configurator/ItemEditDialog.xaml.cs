@@ -9,7 +9,7 @@ using System.Windows.Media.Imaging;
 namespace App.Dialogs
 {
     /// <summary>
-    /// Interaktionslogik für dlgNewMenuitem.xaml
+    /// Interaktionslogik für ItemEditDialog.xaml
     /// </summary>
     public partial class ItemEditDialog : Window
     {

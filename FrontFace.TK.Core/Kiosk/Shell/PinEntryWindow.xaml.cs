@@ -12,7 +12,7 @@ using Settings = branolix.m.Sdk.Settings;
 namespace Kiosk.Shell
 {
     /// <summary>
-    /// Interaction logic for Pincode.xaml
+    /// Interaction logic for PinEntryWindow.xaml
     /// </summary>
     public partial class PinEntryWindow : System.Windows.Window
     {
