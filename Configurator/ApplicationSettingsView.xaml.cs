@@ -16,7 +16,7 @@ namespace App.Dialogs {
         /// Saves the whole list, including unedited entries, to the core folder.
         /// </summary>
         public void Begin() {
-            bool saved = branolix.m.Sdk.ApplicationsList.Save(applications, null, System.IO.Path.Combine(SingleInstanceApp.CoreDirectory, PluginSupport.StringPool.ReadString(5101)), true, false);
+            branolix.m.Sdk.ApplicationsList.Save(applications, null, System.IO.Path.Combine(SingleInstanceApp.CoreDirectory, PluginSupport.StringPool.ReadString(5101)), true, false);
         }
         
         public void Finish() {

@@ -103,7 +103,7 @@ namespace App.Dialogs
         /// <summary>
         /// Opens the menu's root folder in the file browser.
         /// </summary>
-        public void OpenRefExtract()
+        public void OpenMenuFolder()
         {
             Process.Start(MenuRootPath);
         }
@@ -141,21 +141,21 @@ namespace App.Dialogs
                 if (question.CheckBoxChecked == true)
                     new ServiceDescriptor
                     {
-                        Names = Directory.GetFileSystemEntries(target),
+                        Sources = Directory.GetFileSystemEntries(target),
                         Handle = new WindowInteropHelper(this).Handle,
                         Access = ServiceDescriptor.AccessLevel.High
-                    }.TryEnumerate();
+                    }.TryPerform();
             }
 
             string sample = Path.Combine(SingleInstanceApp.AppDirectory, "Samples", mode.ToString());
             string[] entries = Directory.GetFileSystemEntries(sample);
             new ServiceDescriptor
             {
-                Names = entries,
-                Aliases = entries.Select(entry => Path.Combine(target, Path.GetFileName(entry))).ToArray(),
+                Sources = entries,
+                Targets = entries.Select(entry => Path.Combine(target, Path.GetFileName(entry))).ToArray(),
                 Handle = new WindowInteropHelper(this).Handle,
                 Access = ServiceDescriptor.AccessLevel.Standard
-            }.TryEnumerate();
+            }.TryPerform();
         }
     }
 }

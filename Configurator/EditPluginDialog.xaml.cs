@@ -105,7 +105,7 @@ namespace App.Dialogs
                 {
                     var rm = new ResourceManager("branolix.m.Configurator.Resources.Strings", this.GetType().Assembly);
 
-                    var res = MessageBox.Show(GetWindow(this), exception.Message, rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(GetWindow(this), exception.Message, rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -133,7 +133,7 @@ namespace App.Dialogs
 
             if (plugins.Count == 0)
             {
-                var res = MessageBox.Show(rm.GetString("ErrorNoPluginFound"), rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(rm.GetString("ErrorNoPluginFound"), rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
                 Close();
                 return null;
             }
@@ -155,7 +155,7 @@ namespace App.Dialogs
             {
                 var rm = new ResourceManager("branolix.m.Configurator.Resources.Strings", this.GetType().Assembly);
 
-                var res = MessageBox.Show(GetWindow(this), rm.GetString("ErrorNoPluginSelected"), rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(GetWindow(this), rm.GetString("ErrorNoPluginSelected"), rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
             else
             {

@@ -15,40 +15,40 @@ namespace App.Dialogs
     {
         #region private 
 
-        private bool m_useCaption = false;
+        private bool m_editMode = false;
         private string m_caption = "";
-        private string m_description = "";
+        private string m_folderPath = "";
         private ResourceManager manager;
         #endregion
         /// <summary>
-        /// c_useCaption selects edit mode. In that mode c_description is the entry's folder, where
+        /// c_editMode selects edit mode. In that mode c_folderPath is the entry's folder, where
         /// start.bmp and background.jpg are looked up and later replaced, deleted or renamed.
         /// topColor is preselected in both modes.
         /// </summary>
-        public ItemEditDialog(Color topColor, ViewKind level, bool c_useCaption = false, string c_caption = "", string c_description = "", bool c_disable = false)
+        public ItemEditDialog(Color topColor, ViewKind level, bool c_editMode = false, string c_caption = "", string c_folderPath = "", bool c_hasCustomColor = false)
         {
             InitializeComponent();
-            m_useCaption = c_useCaption;
+            m_editMode = c_editMode;
             m_caption = c_caption;
-            m_description = c_description;
+            m_folderPath = c_folderPath;
             colorPicker.SelectedColor = topColor;
             // The base name must match the embedded resource, or every GetString call returns
             // null.
             manager = new ResourceManager("Configurator.GuiStrings", this.GetType().Assembly);
 
-            if (c_useCaption)
+            if (c_editMode)
             {
                 this.Title = manager.GetString("guiRenInfoDlgTitle");
-                // In edit mode the colour checkbox takes its state from c_disable, not from
+                // In edit mode the colour checkbox takes its state from c_hasCustomColor, not from
                 // whether a colour is present.
-                colorEnabledCheckBox.IsChecked = c_disable;
+                colorEnabledCheckBox.IsChecked = c_hasCustomColor;
                 nameTextBox.Text = c_caption;
 
                 #region Logo
 
-                if (System.IO.File.Exists(Path.Combine(c_description, "start.bmp")))
+                if (System.IO.File.Exists(Path.Combine(c_folderPath, "start.bmp")))
                 {
-                    this.IconPath = Path.Combine(c_description, "start.bmp");
+                    this.IconPath = Path.Combine(c_folderPath, "start.bmp");
                     // A file that fails to decode leaves the preview empty, but IconPath stays set
                     // and the buttons still switch to change/remove.
                     try
@@ -79,9 +79,9 @@ namespace App.Dialogs
 
                 #region Background
 
-                if (System.IO.File.Exists(Path.Combine(c_description, "background.jpg")))
+                if (System.IO.File.Exists(Path.Combine(c_folderPath, "background.jpg")))
                 {
-                    this.BackgroundPath = Path.Combine(c_description, "background.jpg");
+                    this.BackgroundPath = Path.Combine(c_folderPath, "background.jpg");
                     try
                     {
                         var bmp = new BitmapImage();
@@ -140,11 +140,11 @@ namespace App.Dialogs
             // An empty caption shows an error and keeps the dialog open; DialogResult is not set.
             if (string.IsNullOrEmpty(name))
             {
-                MessageBoxResult box = MessageBox.Show(Window.GetWindow(this), manager.GetString("guiRenInfoNoCaption"), manager.GetString("guiStringError"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Window.GetWindow(this), manager.GetString("guiRenInfoNoCaption"), manager.GetString("guiStringError"), MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             else if (name != m_caption && !string.IsNullOrEmpty(branolix.m.UI.MenuItem.FindPath(name, RootPath)))
             {
-                MessageBoxResult box = MessageBox.Show(Window.GetWindow(this), manager.GetString("guiRanInfoExists"), manager.GetString("guiStringError"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Window.GetWindow(this), manager.GetString("guiRanInfoExists"), manager.GetString("guiStringError"), MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             else
             {
@@ -152,7 +152,7 @@ namespace App.Dialogs
                 {
                     // Create mode builds a new folder under RootPath; edit mode changes the
                     // existing folder in place.
-                    if (!m_useCaption)
+                    if (!m_editMode)
                     {
                         string path = name;
                         if (colorEnabledCheckBox.IsChecked.GetValueOrDefault())
@@ -166,7 +166,7 @@ namespace App.Dialogs
                         path = System.IO.Path.Combine(RootPath, path);
                         // CreateDirectory does not fail if the folder already exists, so the
                         // copies below then overwrite its files.
-                        System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(path);
+                        System.IO.Directory.CreateDirectory(path);
 
                         // In create mode the display modes are ignored. A file is copied whenever
                         // a path is set, and the empty string left by the remove button skips the
@@ -183,22 +183,22 @@ namespace App.Dialogs
                         // both copy the chosen file over start.bmp. Full comes from the remove
                         // button and deletes the file. Any other value leaves start.bmp as it is.
                         if (IconMode == DisplayMode.Compact || IconMode == DisplayMode.Expanded)
-                            System.IO.File.Copy(IconPath, Path.Combine(m_description, "start.bmp"), true);
+                            System.IO.File.Copy(IconPath, Path.Combine(m_folderPath, "start.bmp"), true);
                         else if (IconMode == DisplayMode.Full)
-                            System.IO.File.Delete(Path.Combine(m_description, "start.bmp"));
+                            System.IO.File.Delete(Path.Combine(m_folderPath, "start.bmp"));
 
                         // The same mapping as for the icon, applied to background.jpg.
                         if (BackgroundMode == DisplayMode.Compact || BackgroundMode == DisplayMode.Expanded)
-                            System.IO.File.Copy(BackgroundPath, Path.Combine(m_description, "background.jpg"), true);
+                            System.IO.File.Copy(BackgroundPath, Path.Combine(m_folderPath, "background.jpg"), true);
                         else if (BackgroundMode == DisplayMode.Full)
-                            System.IO.File.Delete(Path.Combine(m_description, "background.jpg"));
+                            System.IO.File.Delete(Path.Combine(m_folderPath, "background.jpg"));
 
                         // The colour suffix is passed as an empty string when the checkbox is off,
                         // so Rename gets no colour.
                         if (colorEnabledCheckBox.IsChecked.GetValueOrDefault())
-                            name = branolix.m.UI.MenuItem.Rename(m_description, null, name, colorPicker.SelectedColor.ToString());
+                            name = branolix.m.UI.MenuItem.Rename(m_folderPath, null, name, colorPicker.SelectedColor.ToString());
                         else
-                            name = branolix.m.UI.MenuItem.Rename(m_description, null, name, string.Empty);
+                            name = branolix.m.UI.MenuItem.Rename(m_folderPath, null, name, string.Empty);
                     }
 
                     DialogResult = true;
@@ -206,7 +206,7 @@ namespace App.Dialogs
                 catch (Exception ex)
                 {
                     // The dialog stays open, so the caller does not take a failed change as done.
-                    MessageBoxResult box = MessageBox.Show(Window.GetWindow(this), ex.Message, manager.GetString("guiStringError"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                    MessageBox.Show(Window.GetWindow(this), ex.Message, manager.GetString("guiStringError"), MessageBoxButton.OK, MessageBoxImage.Hand);
                 }
             }
         }

@@ -17,7 +17,7 @@ namespace App.Dialogs
     private void btnAddKeyValueItem_Click(object sender, RoutedEventArgs e)
     {
       LoginDialog addKeyValueDialog = new LoginDialog(false);
-      addKeyValueDialog.Owner = Window.GetWindow((DependencyObject) this);
+      addKeyValueDialog.Owner = Window.GetWindow(this);
       bool? dialogResult = addKeyValueDialog.ShowDialog();
       // Continue only when the dialog returned true; false or null (closed) leaves the setting
       // unchanged.
@@ -36,11 +36,11 @@ namespace App.Dialogs
         // The first text box is the key, the second the value. Add throws on a duplicate key; the
         // catch reports it and SetValue is not reached.
         convertedValue.Add(addKeyValueDialog.userNameTextBox.Text, addKeyValueDialog.passwordTextBox.Text);
-        dataContext.SetValue((object) convertedValue);
+        dataContext.SetValue(convertedValue);
       }
       catch (Exception ex)
       {
-        MessageBox.Show(Window.GetWindow((DependencyObject) this), ex.Message, resourceManager.GetString(PluginSupport.StringPool.ReadString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
+        MessageBox.Show(Window.GetWindow(this), ex.Message, resourceManager.GetString(PluginSupport.StringPool.ReadString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
       }
     }
 
@@ -50,7 +50,7 @@ namespace App.Dialogs
         return;
       KeyValuePair<string, string> selectedItem = (KeyValuePair<string, string>) this.KeyValueList.SelectedItem;
       LoginDialog addKeyValueDialog = new LoginDialog(true);
-      addKeyValueDialog.Owner = Window.GetWindow((DependencyObject) this);
+      addKeyValueDialog.Owner = Window.GetWindow(this);
       addKeyValueDialog.userNameTextBox.Text = selectedItem.Key;
       addKeyValueDialog.passwordTextBox.Text = selectedItem.Value;
       bool? dialogResult = addKeyValueDialog.ShowDialog();
@@ -64,11 +64,11 @@ namespace App.Dialogs
         // The indexer overwrites an existing key; a changed key adds a new entry and keeps the old
         // one.
         convertedValue[addKeyValueDialog.userNameTextBox.Text] = addKeyValueDialog.passwordTextBox.Text;
-        dataContext.SetValue((object) convertedValue);
+        dataContext.SetValue(convertedValue);
       }
       catch (Exception ex)
       {
-        MessageBox.Show(Window.GetWindow((DependencyObject) this), ex.Message, resourceManager.GetString(PluginSupport.StringPool.ReadString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
+        MessageBox.Show(Window.GetWindow(this), ex.Message, resourceManager.GetString(PluginSupport.StringPool.ReadString(1816)), MessageBoxButton.OK, MessageBoxImage.Hand);
       }
     }
 
@@ -81,7 +81,7 @@ namespace App.Dialogs
       Dictionary<string, string> convertedValue = dataContext.ConvertedValue as Dictionary<string, string>;
       // Removing a key that is absent does nothing and does not throw.
       convertedValue.Remove(selectedItem.Key);
-      dataContext.SetValue((object) convertedValue);
+      dataContext.SetValue(convertedValue);
     }
   }
 }

@@ -12,17 +12,17 @@ namespace App.Dialogs
     /// </summary>
     public partial class MenuEditorView : System.Windows.Controls.UserControl, IBatchProcessor
     {
-        private ConfigHost plugin;
+        private ConfigHost host;
         private System.Resources.ResourceManager manager;
         private string rootPath;
 
         /// <summary>
         /// MenuEditorView
         /// </summary>
-        public MenuEditorView(ConfigHost plugin)
+        public MenuEditorView(ConfigHost host)
         {
             // The host supplies the selected UI and the AppList that are read on Loaded.
-            this.plugin = plugin;
+            this.host = host;
             this.InitializeComponent();
             // Base name of the localized strings. GetString returns null for a key missing there,
             // which would leave the message box text empty.
@@ -98,16 +98,16 @@ namespace App.Dialogs
 
         internal void Content_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            if (this.plugin.SelectedUI != null)
+            if (this.host.SelectedUI != null)
             {
-                RootPath = this.plugin.SelectedUI.Settings[PluginSupport.StringPool.ReadString(3625)].GetValue<string>(null);
+                RootPath = this.host.SelectedUI.Settings[PluginSupport.StringPool.ReadString(3625)].GetValue<string>(null);
 
                 if (string.IsNullOrEmpty(RootPath))
                 {
                     // This is the fallback when the selected UI has no menu path: the setting of
                     // the first entry in AppList, with a default. AppList must hold at least one
                     // entry.
-                    RootPath = plugin.AppList[0].UserSettings[PluginSupport.StringPool.ReadString(3625)].GetValue<string>(PluginSupport.StringPool.ReadString(3642));
+                    RootPath = host.AppList[0].UserSettings[PluginSupport.StringPool.ReadString(3625)].GetValue<string>(PluginSupport.StringPool.ReadString(3642));
                 }
 
                 // Relative paths and the default value are placed under CoreDirectory. The default
@@ -175,7 +175,6 @@ namespace App.Dialogs
             bool? result = managementDialog.ShowDialog();
             if (result == true)
             {
-                string lastUsedLanguageFile = System.IO.Path.Combine(RootPath, branolix.m.UI.MenuItem.LANG_PATH);
                 // After OK, the item names in the target folder are refreshed.
                 branolix.m.UI.MenuItem.RefreshItemsNames(managementDialog.RootPath);
             }
@@ -210,10 +209,10 @@ namespace App.Dialogs
                     catch (System.Exception exception)
                     {
                         deleteException = exception;
-                        MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), deleteException.Message,
-                                                                                              manager.GetString("Exception"),
-                                                                                              MessageBoxButton.OK,
-                                                                                              MessageBoxImage.Error);
+                        System.Windows.MessageBox.Show(Window.GetWindow(this), deleteException.Message,
+                                                           manager.GetString("Exception"),
+                                                           MessageBoxButton.OK,
+                                                           MessageBoxImage.Error);
                     }
                 }
 
@@ -229,12 +228,12 @@ namespace App.Dialogs
         {
             if (string.IsNullOrEmpty(this.shellView.ShellListView.Path)) return;
 
-            AddItemDialog newPluginDialog = new AddItemDialog();
-            newPluginDialog.Owner = Window.GetWindow(this);
-            bool? wizardResult = newPluginDialog.ShowDialog();
+            AddItemDialog addItemDialog = new AddItemDialog();
+            addItemDialog.Owner = Window.GetWindow(this);
+            bool? wizardResult = addItemDialog.ShowDialog();
             if (wizardResult == true)
             {
-                ContentKind pluginType = (newPluginDialog.lbTypeSelection.SelectedItem as TemplateEntry).Type;
+                ContentKind contentKind = (addItemDialog.lbTypeSelection.SelectedItem as TemplateEntry).Type;
 
                 IEnumerable<string> availableFiles = System.IO.Directory.EnumerateFiles(this.shellView.ShellListView.Path, "*.*");
 
@@ -242,7 +241,7 @@ namespace App.Dialogs
                 string validImageExtensions = PluginSupport.StringPool.ReadString(3994);
 
                 bool availableFileFound = false;
-                if (pluginType == ContentKind.Unknown)
+                if (contentKind == ContentKind.Unknown)
                 {
                     // Contains on the extension list is a case-sensitive substring test. A file
                     // without an extension gives an empty string, which Contains always matches,
@@ -263,39 +262,39 @@ namespace App.Dialogs
                 // added, whichever button is pressed.
                 if (availableFileFound)
                 {
-                    MessageBoxResult wizardResult2 = System.Windows.MessageBox.Show(Window.GetWindow(this), manager.GetString("FilesInFolder"),
-                                                                                    manager.GetString("Info"),
-                                                                                    MessageBoxButton.OKCancel,
-                                                                                    MessageBoxImage.Information);
+                    System.Windows.MessageBox.Show(Window.GetWindow(this), manager.GetString("FilesInFolder"),
+                                                   manager.GetString("Info"),
+                                                   MessageBoxButton.OKCancel,
+                                                   MessageBoxImage.Information);
                 }
-                else if (pluginType == ContentKind.Xps ||
-                         pluginType == ContentKind.Unknown ||
-                         pluginType == ContentKind.Spreadsheet ||
-                         pluginType == ContentKind.Document)
+                else if (contentKind == ContentKind.Xps ||
+                         contentKind == ContentKind.Unknown ||
+                         contentKind == ContentKind.Spreadsheet ||
+                         contentKind == ContentKind.Document)
                 {
-                    string filter_file_type = string.Empty;
-                    string filter_pattern = string.Empty;
+                    string filter = string.Empty;
+                    string lastFolder = string.Empty;
 
                     // Each kind remembers its own last folder. Unknown uses the image folder,
                     // Document the video folder, Spreadsheet the XPS folder and Xps the HTML
                     // folder. The setters below follow the same mapping.
-                    switch (pluginType)
+                    switch (contentKind)
                     {
                         case ContentKind.Unknown:
-                            filter_pattern = Properties.Settings.Default.LastUsedImageFolder;
-                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4276), manager.GetString("ImageFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
+                            lastFolder = Properties.Settings.Default.LastUsedImageFolder;
+                            filter = string.Format(PluginSupport.StringPool.ReadString(4276), manager.GetString("ImageFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         case ContentKind.Document:
-                            filter_pattern = Properties.Settings.Default.LastUsedVideoFolder;
-                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4399), manager.GetString("VideoFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
+                            lastFolder = Properties.Settings.Default.LastUsedVideoFolder;
+                            filter = string.Format(PluginSupport.StringPool.ReadString(4399), manager.GetString("VideoFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         case ContentKind.Spreadsheet:
-                            filter_pattern = Properties.Settings.Default.LastUsedXPSFolder;
-                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4558), manager.GetString("XPSFileAlt"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
+                            lastFolder = Properties.Settings.Default.LastUsedXPSFolder;
+                            filter = string.Format(PluginSupport.StringPool.ReadString(4558), manager.GetString("XPSFileAlt"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         case ContentKind.Xps:
-                            filter_pattern = Properties.Settings.Default.LastUsedHTMLFolder;
-                            filter_file_type = string.Format(PluginSupport.StringPool.ReadString(4616), manager.GetString("WebFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
+                            lastFolder = Properties.Settings.Default.LastUsedHTMLFolder;
+                            filter = string.Format(PluginSupport.StringPool.ReadString(4616), manager.GetString("WebFile"), manager.GetString(PluginSupport.StringPool.ReadString(4376)));
                             break;
                         default:
                             break;
@@ -303,12 +302,12 @@ namespace App.Dialogs
 
                     Microsoft.Win32.OpenFileDialog fileDialog = new Microsoft.Win32.OpenFileDialog();
                     fileDialog.Multiselect = true;
-                    fileDialog.Filter = filter_file_type;
+                    fileDialog.Filter = filter;
 
                     // A remembered folder is used only while it still exists.
-                    if (!string.IsNullOrEmpty(filter_pattern) && System.IO.Directory.Exists(filter_pattern))
+                    if (!string.IsNullOrEmpty(lastFolder) && System.IO.Directory.Exists(lastFolder))
                     {
-                        fileDialog.InitialDirectory = filter_pattern;
+                        fileDialog.InitialDirectory = lastFolder;
                     }
                     if (fileDialog.ShowDialog() == true)
                     {
@@ -316,7 +315,7 @@ namespace App.Dialogs
                         // changed but not saved here.
                         if (fileDialog.FileNames.Length > 0)
                         {
-                            switch (pluginType)
+                            switch (contentKind)
                             {
                                 case ContentKind.Unknown:
                                     Properties.Settings.Default.LastUsedImageFolder = System.IO.Path.GetDirectoryName(fileDialog.FileNames[0]);
@@ -336,7 +335,7 @@ namespace App.Dialogs
                         }
 
                         // Each chosen file keeps its name in the folder shown in the shell list,
-                        // with Names[i] paired with Aliases[i]. Two files with the same name from
+                        // with Sources[i] paired with Targets[i]. Two files with the same name from
                         // different folders map to the same target.
                         string[] newFilenames = new string[fileDialog.FileNames.Length];
                         for (int i = 0; i < newFilenames.Length; i++)
@@ -347,24 +346,24 @@ namespace App.Dialogs
                         try
                         {
                             ServiceDescriptor shellOperation = new ServiceDescriptor();
-                            shellOperation.Names = fileDialog.FileNames;
-                            shellOperation.Aliases = newFilenames;
+                            shellOperation.Sources = fileDialog.FileNames;
+                            shellOperation.Targets = newFilenames;
                             shellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
                             shellOperation.Access = ServiceDescriptor.AccessLevel.Standard;
-                            bool operationResult = shellOperation.TryEnumerate();
+                            shellOperation.TryPerform();
                         }
                         catch (System.Exception exception)
                         {
-                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
-                                                                                              manager.GetString("Exception"),
-                                                                                              MessageBoxButton.OK,
-                                                                                              MessageBoxImage.Error);
+                            System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                           manager.GetString("Exception"),
+                                                           MessageBoxButton.OK,
+                                                           MessageBoxImage.Error);
                         }
 
 
                     }
                 }
-                else if (pluginType == ContentKind.Presentation)
+                else if (contentKind == ContentKind.Presentation)
                 {
                     UrlEntryDialog urlDialog = new UrlEntryDialog(false);
                     urlDialog.Owner = Window.GetWindow(this);
@@ -376,7 +375,7 @@ namespace App.Dialogs
                         urlDialog.SaveUrlToFile(System.IO.Path.Combine(this.shellView.ShellListView.Path, PluginSupport.StringPool.ReadString(4712)));
                     }
                 }
-                else if (pluginType == ContentKind.Pdf)
+                else if (contentKind == ContentKind.Pdf)
                 {
                     try
                     {
@@ -386,37 +385,37 @@ namespace App.Dialogs
 
                         if (!System.IO.File.Exists(sourceName))
                         {
-                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), manager.GetString("ModVariablesFileNotFound"),
-                                                                                              manager.GetString("Query"),
-                                                                                              MessageBoxButton.OK,
-                                                                                              MessageBoxImage.Warning);
+                            System.Windows.MessageBox.Show(Window.GetWindow(this), manager.GetString("ModVariablesFileNotFound"),
+                                                           manager.GetString("Query"),
+                                                           MessageBoxButton.OK,
+                                                           MessageBoxImage.Warning);
                         }
                         else
                         {
 
-                            ServiceDescriptor varaiblesShellOperation = new ServiceDescriptor();
-                            varaiblesShellOperation.Names = new string[] { sourceName };
+                            ServiceDescriptor variablesShellOperation = new ServiceDescriptor();
+                            variablesShellOperation.Sources = new string[] { sourceName };
                             // The target is a fixed name in the folder shown in the shell list.
-                            varaiblesShellOperation.Aliases = new string[] { System.IO.Path.Combine(this.shellView.ShellListView.Path, PluginSupport.StringPool.ReadString(4865)) };
-                            varaiblesShellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
-                            varaiblesShellOperation.Access = ServiceDescriptor.AccessLevel.Standard;
-                            bool variablesShellOperation = varaiblesShellOperation.TryEnumerate();
+                            variablesShellOperation.Targets = new string[] { System.IO.Path.Combine(this.shellView.ShellListView.Path, PluginSupport.StringPool.ReadString(4865)) };
+                            variablesShellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
+                            variablesShellOperation.Access = ServiceDescriptor.AccessLevel.Standard;
+                            variablesShellOperation.TryPerform();
                         }
                     }
                     catch (System.Exception exception)
                     {
-                        MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
-                                                                                          manager.GetString("Exception"),
-                                                                                          MessageBoxButton.OK,
-                                                                                          MessageBoxImage.Error);
+                        System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                       manager.GetString("Exception"),
+                                                       MessageBoxButton.OK,
+                                                       MessageBoxImage.Error);
                     }
                 }
-                else if (pluginType == ContentKind.Html)
+                else if (contentKind == ContentKind.Html)
                 {
                     EditPluginDialog pluginSettingsDialog = new EditPluginDialog(false);
                     pluginSettingsDialog.Owner = Window.GetWindow(this);
-                    bool? folderDialogResult = pluginSettingsDialog.ShowPluginPicker();
-                    if (folderDialogResult == true && pluginSettingsDialog.CurrentPlugin != null && pluginSettingsDialog.CurrentPluginInfo != null)
+                    bool? pluginPickerResult = pluginSettingsDialog.ShowPluginPicker();
+                    if (pluginPickerResult == true && pluginSettingsDialog.CurrentPlugin != null && pluginSettingsDialog.CurrentPluginInfo != null)
                     {
                         // The file is named after the chosen plugin, with the extension that the
                         // presenters read. WriteAllText replaces an existing file of the same name.
@@ -448,17 +447,17 @@ namespace App.Dialogs
                 try
                 {
                     ServiceDescriptor shellOperation = new ServiceDescriptor();
-                    shellOperation.Names = filenames;
+                    shellOperation.Sources = filenames;
                     shellOperation.Handle = new System.Windows.Interop.WindowInteropHelper(Window.GetWindow(this)).Handle;
                     shellOperation.Access = ServiceDescriptor.AccessLevel.High;
-                    bool operationResult = shellOperation.TryEnumerate();
+                    shellOperation.TryPerform();
                 }
                 catch (System.Exception exception)
                 {
-                    MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
-                                                                                      manager.GetString("Exception"),
-                                                                                      MessageBoxButton.OK,
-                                                                                      MessageBoxImage.Error);
+                    System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                   manager.GetString("Exception"),
+                                                   MessageBoxButton.OK,
+                                                   MessageBoxImage.Error);
                 }
             }
         }
@@ -513,7 +512,7 @@ namespace App.Dialogs
                 // The dialog works against the folder that contains the item.
                 managementDialog.RootPath = System.IO.Directory.GetParent(path).FullName;
 
-                bool? result = managementDialog.ShowDialog();
+                managementDialog.ShowDialog();
             }
         }
 
@@ -563,7 +562,7 @@ namespace App.Dialogs
                         // An empty delegate invoked at Background priority returns only after
                         // queued work of higher priority, such as bindings, layout and input, has
                         // run on the UI thread.
-                        object frame = System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate { }));
+                        System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate { }));
                     }
 
                     // The position saved before AddIndexToItems picks the item again. This relies
@@ -598,17 +597,17 @@ namespace App.Dialogs
                             // takes the old one of the selected folder. A failure in the second
                             // rename is shown below, and the first rename stays in place.
                             string newSelectedItem = branolix.m.UI.MenuItem.Rename(selectedItem.FolderPath, previousItem.IndexString, null, null);
-                            string nun = branolix.m.UI.MenuItem.Rename(previousItem.FolderPath, selectedItem.IndexString, null, null);
+                            branolix.m.UI.MenuItem.Rename(previousItem.FolderPath, selectedItem.IndexString, null, null);
                             // Rename returns the new path, so the selection follows the moved
                             // folder.
                             this.SelectedPath = newSelectedItem;
                         }
                         catch (System.Exception exception)
                         {
-                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
-                                                                                             manager.GetString("Exception"),
-                                                                                             MessageBoxButton.OK,
-                                                                                             MessageBoxImage.Error);
+                            System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                          manager.GetString("Exception"),
+                                                          MessageBoxButton.OK,
+                                                          MessageBoxImage.Error);
                         }
                     }
                 }
@@ -655,7 +654,7 @@ namespace App.Dialogs
                     for (int i = 0; i < 100; i++)
                     {
                         System.Threading.Thread.Sleep(10);
-                        object frame = System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate { }));
+                        System.Windows.Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate { }));
                     }
 
                     branolix.m.UI.MenuItem itemToSelect = parentItem.SubItems[selectionIndex] as branolix.m.UI.MenuItem;
@@ -675,24 +674,23 @@ namespace App.Dialogs
 
                     if (index < parentItem.SubItems.Count)
                     {
-                        // In this handler previousItem holds the following sibling.
-                        branolix.m.UI.MenuItem previousItem = parentItem.SubItems[index] as branolix.m.UI.MenuItem;
+                        branolix.m.UI.MenuItem nextItem = parentItem.SubItems[index] as branolix.m.UI.MenuItem;
 
                         // As when moving up, the language folder is never swapped.
-                        if (previousItem.FolderPath == path) return;
+                        if (nextItem.FolderPath == path) return;
 
                         try
                         {
-                            string newSelectedItem = branolix.m.UI.MenuItem.Rename(selectedItem.FolderPath, previousItem.IndexString, null, null);
-                            string nun = branolix.m.UI.MenuItem.Rename(previousItem.FolderPath, selectedItem.IndexString, null, null);
+                            string newSelectedItem = branolix.m.UI.MenuItem.Rename(selectedItem.FolderPath, nextItem.IndexString, null, null);
+                            branolix.m.UI.MenuItem.Rename(nextItem.FolderPath, selectedItem.IndexString, null, null);
                             this.SelectedPath = newSelectedItem;
                         }
                         catch (System.Exception exception)
                         {
-                            MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
-                                                                                             manager.GetString("Exception"),
-                                                                                             MessageBoxButton.OK,
-                                                                                             MessageBoxImage.Error);
+                            System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                          manager.GetString("Exception"),
+                                                          MessageBoxButton.OK,
+                                                          MessageBoxImage.Error);
                         }
                     }
                 }
@@ -813,10 +811,10 @@ namespace App.Dialogs
                     }
                     catch (System.Exception exception)
                     {
-                        MessageBoxResult exceptionResult = System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
-                                                                                          manager.GetString("Exception"),
-                                                                                          MessageBoxButton.OK,
-                                                                                          MessageBoxImage.Error);
+                        System.Windows.MessageBox.Show(Window.GetWindow(this), exception.Message,
+                                                       manager.GetString("Exception"),
+                                                       MessageBoxButton.OK,
+                                                       MessageBoxImage.Error);
                     }
 
                 }

@@ -19,7 +19,7 @@ namespace App.Dialogs
         private void btnOpen_Click(object sender, RoutedEventArgs e)
         {
             try {
-                ConfigHost.Instance.OpenRefExtract();
+                ConfigHost.Instance.OpenMenuFolder();
             }
             catch ( Exception ex ) {
                 // Report first, then rethrow so the exception still reaches the caller.
@@ -101,8 +101,7 @@ namespace App.Dialogs
             // two-letter language code matches the decoded value.
             var extension = PluginSupport.StringPool.ReadString(3411);
             CultureInfo cultureInfo = Thread.CurrentThread.CurrentCulture;
-            bool two_letter_iso_language_name = cultureInfo.TwoLetterISOLanguageName.ToLower() == PluginSupport.StringPool.ReadString(3416);
-            if (two_letter_iso_language_name) {
+            if (cultureInfo.TwoLetterISOLanguageName.ToLower() == PluginSupport.StringPool.ReadString(3416)) {
                 extension = PluginSupport.StringPool.ReadString(3416);
             }
 
@@ -113,13 +112,13 @@ namespace App.Dialogs
                 // Shell execute lets the OS open the composed path with its associated handler
                 // instead of starting it as a program.
                 process.StartInfo.UseShellExecute = true;
-                var success = process.Start();
+                process.Start();
             }
             catch (Exception ex)
             {
                 // Failures here are shown in a message box and not rethrown, unlike the other
                 // handlers.
-                MessageBoxResult result = MessageBox.Show(ex.Message, PluginSupport.StringPool.ReadString(3502), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(ex.Message, PluginSupport.StringPool.ReadString(3502), MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
         }

@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 namespace App.Dialogs
 {
     /// <summary>
-    /// A shell file operation: Standard copies each of Names to the Alias at the same position,
-    /// High deletes Names (to the recycle bin).
+    /// A shell file operation: Standard copies each of Sources to the Target at the same position,
+    /// High deletes Sources (to the recycle bin).
     /// </summary>
     public class ServiceDescriptor
     {
@@ -18,19 +18,19 @@ namespace App.Dialogs
             High
         }
 
-        public string[] Names { get; set; }
-        public string[] Aliases { get; set; }
+        public string[] Sources { get; set; }
+        public string[] Targets { get; set; }
         public IntPtr Handle { get; set; }
         public AccessLevel Access { get; set; }
 
         /// <summary>
         /// Runs the operation; true when the shell did all of it.
         /// </summary>
-        public bool TryEnumerate()
+        public bool TryPerform()
         {
             bool copy = Access == AccessLevel.Standard;
-            IntPtr from = PathList(Names);
-            IntPtr to = copy ? PathList(Aliases) : IntPtr.Zero;
+            IntPtr from = PathList(Sources);
+            IntPtr to = copy ? PathList(Targets) : IntPtr.Zero;
             try
             {
                 var operation = new ShellApi.FileOperationInfo

@@ -35,12 +35,12 @@ namespace App.Dialogs
         return;
       path = new FilePath();
       path.Path = openFileDialog.FileName;
-      dataContext.SetValue((object) path);
+      dataContext.SetValue(path);
     }
 
     public void BindSettings(SettingsList settings)
     {
-      this.SettingsListBox.ItemsSource = (System.Collections.IEnumerable) settings;
+      this.SettingsListBox.ItemsSource = settings;
       // The cast requires the default view to be a ListCollectionView; every binding to this
       // collection shares that view.
       ListCollectionView defaultView = (ListCollectionView) CollectionViewSource.GetDefaultView(this.SettingsListBox.ItemsSource);
@@ -48,7 +48,7 @@ namespace App.Dialogs
         return;
       // Clear first so repeated calls don't stack grouping levels.
       defaultView.GroupDescriptions.Clear();
-      defaultView.GroupDescriptions.Add((GroupDescription) new PropertyGroupDescription(PluginSupport.StringPool.ReadString(1776)));
+      defaultView.GroupDescriptions.Add(new PropertyGroupDescription(PluginSupport.StringPool.ReadString(1776)));
     }
 
     private void listBoxSettings_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -62,7 +62,7 @@ namespace App.Dialogs
       if (this.SettingsListBox.SelectedItem is Setting)
       {
         Setting selectedItem = this.SettingsListBox.SelectedItem as Setting;
-        string str = string.Format(PluginSupport.StringPool.ReadString(5366), (object) selectedItem.Key);
+        string str = string.Format(PluginSupport.StringPool.ReadString(5366), selectedItem.Key);
         string infoText = resourceManager.GetString(str);
         // A missing or empty per-key help string falls back to the general text.
         if (!string.IsNullOrEmpty(infoText))

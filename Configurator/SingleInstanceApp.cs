@@ -13,15 +13,14 @@ namespace App.Dialogs {
             if (canRun) {
                 SingleInstanceApp app = new SingleInstanceApp();
                 app.InitializeComponent();
-                int result = app.Run();
+                app.Run();
                 branolix.m.Gui.SingleInstance<SingleInstanceApp>.Cleanup();
             }
         }
         
         public static string AppDirectory {
             get {
-                string directory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
-                return directory;
+                return System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
             }
         }
         
@@ -33,8 +32,7 @@ namespace App.Dialogs {
                     corePath = System.IO.Path.Combine(AppDirectory, corePath);
                     corePath = System.IO.Path.GetFullPath(corePath);
                 }
-                string returnValue = corePath;
-                return returnValue;
+                return corePath;
             }
         }
         
@@ -51,23 +49,18 @@ namespace App.Dialogs {
         
         public static void LaunchErrorReport(string userMessage, System.Exception e) {
             string content = string.Empty;
-            bool flag = e != null;
-            if (flag) {
-                flag = userMessage != string.Empty;
-                if (flag) {
+            if (e != null) {
+                if (userMessage != string.Empty) {
                     content = content + userMessage + PluginSupport.StringPool.ReadString(6762);
                 }
                 content = content + PluginSupport.StringPool.ReadString(6771) + e.Message;
-                flag = e.InnerException != null;
-                if (flag) {
+                if (e.InnerException != null) {
                     content = content + PluginSupport.StringPool.ReadString(6796) + e.InnerException.Message;
                 }
-                flag = e.GetBaseException() != null;
-                if (flag) {
+                if (e.GetBaseException() != null) {
                     content = content + PluginSupport.StringPool.ReadString(6841) + e.GetBaseException().Message;
                 }
-                flag = e.StackTrace != string.Empty;
-                if (flag) {
+                if (e.StackTrace != string.Empty) {
                     content = content + PluginSupport.StringPool.ReadString(6884) + e.StackTrace;
                 }
             }
@@ -79,8 +72,8 @@ namespace App.Dialogs {
             string tempPathFormat = PluginSupport.StringPool.ReadString(6921);
             System.Guid guid = System.Guid.NewGuid();
             string tempFileName = System.IO.Path.Combine(tempPath, string.Format(tempPathFormat, guid.ToString(PluginSupport.StringPool.ReadString(6956))));
-            bool saved = ErrorReporter.SaveReport(e, tempFileName);
-            System.IO.DirectoryInfo configDi = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), PluginSupport.StringPool.ReadString(6959)));
+            ErrorReporter.SaveReport(e, tempFileName);
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), PluginSupport.StringPool.ReadString(6959)));
             string crashFileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), PluginSupport.StringPool.ReadString(7032));
             System.IO.File.WriteAllText(crashFileName, content);
             string[] crashTraceFileContent = new string[] {
@@ -94,15 +87,13 @@ namespace App.Dialogs {
                     tempFileName,
                     PluginSupport.StringPool.ReadString(7189)};
             string argument = string.Concat(crashTraceFileContent);
-            flag = System.IO.File.Exists(System.IO.Path.Combine(AppDirectory, PluginSupport.StringPool.ReadString(7192)));
-            if (flag) {
-                System.Diagnostics.Process child = System.Diagnostics.Process.Start(System.IO.Path.Combine(AppDirectory, PluginSupport.StringPool.ReadString(7192)), argument);
+            if (System.IO.File.Exists(System.IO.Path.Combine(AppDirectory, PluginSupport.StringPool.ReadString(7192)))) {
+                System.Diagnostics.Process.Start(System.IO.Path.Combine(AppDirectory, PluginSupport.StringPool.ReadString(7192)), argument);
             }
         }
         
         public bool SignalExternalCommandLineArgs(System.Collections.Generic.IList<string> args) {
-            bool returnValue = true;
-            return returnValue;
+            return true;
         }
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -59,7 +59,7 @@ namespace App.Dialogs
             }
             catch (Exception exception)
             {
-                var res = MessageBox.Show(GetWindow(this), exception.Message, rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(GetWindow(this), exception.Message, rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -98,7 +98,7 @@ namespace App.Dialogs
             }
             catch (Exception exception)
             {
-                var res = MessageBox.Show(GetWindow(this), exception.Message, rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(GetWindow(this), exception.Message, rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -114,7 +114,7 @@ namespace App.Dialogs
             {
                 var rm = new ResourceManager("branolix.m.Configurator.Resources.Strings", this.GetType().Assembly);
 
-                var res = MessageBox.Show(GetWindow(this), rm.GetString("ErrorNoUrl"), rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(GetWindow(this), rm.GetString("ErrorNoUrl"), rm.GetString("ErrorTitle"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
             else
             {

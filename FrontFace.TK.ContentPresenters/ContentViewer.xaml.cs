@@ -52,8 +52,8 @@ namespace branolix.FrontFace.TK.ContentPresenters
             this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(ContentViewer_IsVisibleChanged);
             // Each GetValue argument is the fallback used when the setting is absent, so it
             // matches the field default above.
-            DELTAX = (int)Settings.Applications["FrontFace.TK.Core"].UserSettings["SwipeGesture_DeltaX"].GetValue<int>(200);
-            DELTAY = (int)Settings.Applications["FrontFace.TK.Core"].UserSettings["SwipeGesture_DeltaY"].GetValue<int>(100);
+            DELTAX = Settings.Applications["FrontFace.TK.Core"].UserSettings["SwipeGesture_DeltaX"].GetValue<int>(200);
+            DELTAY = Settings.Applications["FrontFace.TK.Core"].UserSettings["SwipeGesture_DeltaY"].GetValue<int>(100);
             LINEARVELOCITYX = Settings.Applications["FrontFace.TK.Core"].UserSettings["SwipeGesture_VelocityX"].GetValue<double>(2);
             //add plugins
             string folder = Settings.Applications["FrontFace.TK.Core"].UserSettings["PluginsPath"].GetValue<string>("Plugins");

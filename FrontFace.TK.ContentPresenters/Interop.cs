@@ -76,9 +76,8 @@ namespace branolix.FrontFace.TK.ContentPresenters
 			// A null window handle gives the device context of the whole screen; it has to be
 			// released again after use.
 			IntPtr intPtr = Interop.GetDC(IntPtr.Zero);
-			// 88 and 90 are LOGPIXELSX and LOGPIXELSY from DeviceCap above.
-			point.X = (double)Interop.GetDeviceCaps(intPtr, 88);
-			point.Y = (double)Interop.GetDeviceCaps(intPtr, 90);
+			point.X = Interop.GetDeviceCaps(intPtr, (int)DeviceCap.LOGPIXELSX);
+			point.Y = Interop.GetDeviceCaps(intPtr, (int)DeviceCap.LOGPIXELSY);
 
 			Interop.ReleaseDC(IntPtr.Zero, intPtr);
 			return point;

@@ -102,7 +102,7 @@ namespace Kiosk.Shell
                     }
                 }
                 rm = new ResourceManager("branolix.FrontFace.TK.Core.Properties.Resources", this.GetType().Assembly);
-                MessageBoxResult result = MessageBox.Show(Window.GetWindow(this), rm.GetString("strWrongPIN"), rm.GetString("strError"), MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(Window.GetWindow(this), rm.GetString("strWrongPIN"), rm.GetString("strError"), MessageBoxButton.OK, MessageBoxImage.Error);
                 this.Close();
             }
         }

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 
 
-namespace A
+namespace PluginSupport
 {
     public class AssemblyInfoAttribute : Attribute
     {

@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 
-namespace A
+namespace PluginSupport
 {
     //Include this class for having resource-assembly completely embedded
     class ResourceAssemblyResolver
@@ -48,7 +48,7 @@ namespace A
             if (args.Name.StartsWith(resourceName))
             {
                 Stream resource = assembly.GetManifestResourceStream(resourceName);
-                Byte[] assemblyData = PluginSupport.ResourceDecoder.DecodeResource(0, resource);
+                Byte[] assemblyData = ResourceDecoder.DecodeResource(0, resource);
                 return Assembly.Load(assemblyData);
             }
             return null;
