@@ -161,7 +161,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
                                            .FirstOrDefault() != null;
             // Files ending in icon.png are left out, and so are the menu entry's start.bmp and
             // background.jpg, so a folder holding only its icon counts as having no pictures.
-            var Pictures = files.Where(f => !f.ToLower().EndsWith("icon.png")
+            var pictures = files.Where(f => !f.ToLower().EndsWith("icon.png")
                                             && Path.GetFileName(f).ToLower() != "start.bmp" && Path.GetFileName(f).ToLower() != "background.jpg"
                                             && (f.ToLower().EndsWith(".png")
                                             || f.ToLower().EndsWith(".jpg")
@@ -193,8 +193,8 @@ namespace branolix.FrontFace.TK.ContentPresenters
             {
                 control = new XPSUserControl();
             }
-            else if (Pictures != null
-                     && Pictures.Count() > 0)
+            else if (pictures != null
+                     && pictures.Count() > 0)
             {
                 control = new PictureUserControl();
             }
@@ -268,7 +268,6 @@ namespace branolix.FrontFace.TK.ContentPresenters
             var element = e.Source as UIElement;
             var transformmatrix = element.RenderTransform as MatrixTransform;
             var matrix = transformmatrix.Matrix;
-            var manipulationOrigin = e.ManipulationOrigin;
 
             //swipe for pictures presenter
             if (this.PageCount > 1
@@ -364,9 +363,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
             var transformmatrix = element.RenderTransform as MatrixTransform;
             var matrix = transformmatrix.Matrix;
             var delta = e.DeltaManipulation;
-            var manipulationOrigin = e.ManipulationOrigin;
             var targetbound = element.RenderTransform.TransformBounds(new Rect(element.RenderSize));
-            var canvasbound = new Rect(this.RenderSize);
 
             //adjust the zoom amount by the scale factor, centered on the element
             matrix.ScaleAt(delta.Scale.X, delta.Scale.Y, element.RenderSize.Width / 2, element.RenderSize.Height / 2);
@@ -396,7 +393,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
             // Ony allow translation and zooming, and also deactivates rotation
             e.Mode = ManipulationModes.TranslateX | ManipulationModes.TranslateY | ManipulationModes.Scale;
             // Reset the values used to detect swipe gestures.
-            this.cumulativeDeltaX = this.cumulativeDeltaY = this.linearVelocity = (double)0;
+            this.cumulativeDeltaX = this.cumulativeDeltaY = this.linearVelocity = 0;
             e.Handled = true;
         }
     }

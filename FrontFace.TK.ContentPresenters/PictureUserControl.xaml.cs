@@ -89,13 +89,13 @@ namespace branolix.FrontFace.TK.ContentPresenters
 
                 newImage.Source = bitmapImage;
                 //set stretch
-                EnumValue Stretching = Settings.Applications["FrontFace.TK.Core"].UserSettings["ImageStretching"].GetValue<EnumValue>("Uniform");
+                EnumValue stretching = Settings.Applications["FrontFace.TK.Core"].UserSettings["ImageStretching"].GetValue<EnumValue>("Uniform");
                 // An unknown setting value leaves the stretch of Image at its own default.
-                if (Stretching.Value == "Uniform")
+                if (stretching.Value == "Uniform")
                     newImage.Stretch = Stretch.Uniform;
-                else if (Stretching.Value == "UniformToFill")
+                else if (stretching.Value == "UniformToFill")
                     newImage.Stretch = Stretch.UniformToFill;
-                else if (Stretching.Value == "None")
+                else if (stretching.Value == "None")
                     newImage.Stretch = Stretch.None;
 
                 newImage.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;

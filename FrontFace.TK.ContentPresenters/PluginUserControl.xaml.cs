@@ -57,15 +57,15 @@ namespace branolix.FrontFace.TK.ContentPresenters
                 var info = ((ContentViewer.Plugins != null) ? ContentViewer.Plugins.Where(p => p.Name == pluginName).FirstOrDefault() : null);
                 if (info != null)
                 {
-                    var xal = string.Empty;
+                    var parameters = string.Empty;
                     try
                     {
                         // If the file can't be read, loading still goes ahead with empty text.
-                        xal = File.ReadAllText(pluginFile);
+                        parameters = File.ReadAllText(pluginFile);
                     }
-                    catch { xal = string.Empty; }
+                    catch { parameters = string.Empty; }
 
-                    currentPlugin = PluginLoader.LoadPlugin(info.FullPath, xal, Frameworks.FrontFaceForTouchKiosks);
+                    currentPlugin = PluginLoader.LoadPlugin(info.FullPath, parameters, Frameworks.FrontFaceForTouchKiosks);
                     // Clearing first keeps only one plugin interface in the grid.
                     gridMain.Children.Clear();
                     gridMain.Children.Add(currentPlugin.GetUserInterface());

@@ -84,12 +84,12 @@ namespace branolix.FrontFace.TK.ContentPresenters
                 //manually start 
                 control.LoadedBehavior = MediaState.Manual;
                 control.Source = new Uri(videofile);
-                EnumValue Stretching = Settings.Applications["FrontFace.TK.Core"].UserSettings["VideoStretching"].GetValue<EnumValue>("Uniform");
-                if (Stretching.Value == "Uniform")
+                EnumValue stretching = Settings.Applications["FrontFace.TK.Core"].UserSettings["VideoStretching"].GetValue<EnumValue>("Uniform");
+                if (stretching.Value == "Uniform")
                     control.Stretch = Stretch.Uniform;
-                else if (Stretching.Value == "UniformToFill")
+                else if (stretching.Value == "UniformToFill")
                     control.Stretch = Stretch.UniformToFill;
-                else if (Stretching.Value == "None")
+                else if (stretching.Value == "None")
                     control.Stretch = Stretch.None;
 
                 control.MediaOpened += new RoutedEventHandler(control_MediaOpened);

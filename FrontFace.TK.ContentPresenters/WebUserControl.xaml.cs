@@ -21,10 +21,10 @@ namespace branolix.FrontFace.TK.ContentPresenters
         static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
         [DllImport("user32.dll")]
         static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wp, IntPtr lp);
+        private const int WM_CLOSE = 0x0010;
         /// <summary>
         /// Flag values for CoInternetSetFeatureEnabled's dwFlags argument; only
-        /// SET_FEATURE_ON_PROCESS is passed there, and SET_FEATURE_ON_THREAD_INTRANET is reused
-        /// elsewhere as a message number.
+        /// SET_FEATURE_ON_PROCESS is passed there.
         /// </summary>
         private const int SET_FEATURE_ON_THREAD = 0x00000001;
         private const int SET_FEATURE_ON_PROCESS = 0x00000002;
@@ -196,27 +196,27 @@ namespace branolix.FrontFace.TK.ContentPresenters
         }
 
         /// <summary>
-        /// Despite its name, cancel means "allowed": it becomes true when the URL starts with an
-        /// allowed prefix or the list is empty, and e.Cancel is set to its negation.
+        /// A navigation is allowed when the URL starts with an allowed prefix or the list is
+        /// empty; any other is cancelled.
         /// </summary>
         void wfwb_Navigating(object sender, System.Windows.Forms.WebBrowserNavigatingEventArgs e)
         {
-            bool cancel = false;
+            bool allowed = false;
             if (allowedSitesList.Count > 0)
             {
                 foreach (string str in allowedSitesList)
                 {
                     if (e.Url.ToString().ToLower().StartsWith(str.ToLower()))
                     {
-                        cancel = true;
+                        allowed = true;
                         break;
                     }
                 }
             }
             else
-                cancel = true;
+                allowed = true;
 
-            e.Cancel = !cancel;
+            e.Cancel = !allowed;
         }
 
         void wfwb_Navigated(object sender, System.Windows.Forms.WebBrowserNavigatedEventArgs e)
@@ -225,16 +225,16 @@ namespace branolix.FrontFace.TK.ContentPresenters
 
         static void hideBrowserUploadDialog()
         {
-            // Looks up the top-level windows of class "#32770" and sends those of this process
-            // message number 0x10; dialogs of other programs are left alone, and nothing is sent if
-            // no such window exists when this runs.
+            // Looks up the top-level windows of class "#32770" and closes those of this process;
+            // dialogs of other programs are left alone, and nothing is sent if no such window
+            // exists when this runs.
             uint currentProcessId = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
             IntPtr windowsPtr = IntPtr.Zero;
             while (!(windowsPtr = FindWindowEx(IntPtr.Zero, windowsPtr, "#32770", null)).Equals(IntPtr.Zero))
             {
                 GetWindowThreadProcessId(windowsPtr, out uint processId);
                 if (processId == currentProcessId)
-                    SendMessage(windowsPtr, SET_FEATURE_ON_THREAD_INTRANET, IntPtr.Zero, IntPtr.Zero);
+                    SendMessage(windowsPtr, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
             }
         }
 
@@ -270,20 +270,20 @@ namespace branolix.FrontFace.TK.ContentPresenters
         {
             // Only the first match in enumeration order is used, which the file system decides;
             // with several candidates the chosen one is not predictable.
-            string p = Directory.EnumerateFiles(folder, "*.*", SearchOption.TopDirectoryOnly).Where(f => f.ToLower().EndsWith(".url") || f.ToLower().EndsWith(".website") || f.ToLower().EndsWith(".htm") || f.ToLower().EndsWith(".html")).FirstOrDefault();
+            string pageFile = Directory.EnumerateFiles(folder, "*.*", SearchOption.TopDirectoryOnly).Where(f => f.ToLower().EndsWith(".url") || f.ToLower().EndsWith(".website") || f.ToLower().EndsWith(".htm") || f.ToLower().EndsWith(".html")).FirstOrDefault();
 
-            if (string.IsNullOrEmpty(p))
+            if (string.IsNullOrEmpty(pageFile))
                 return false;
 
             try
             {
-                if (p.ToLower().EndsWith(".htm") || p.ToLower().EndsWith(".html"))
+                if (pageFile.ToLower().EndsWith(".htm") || pageFile.ToLower().EndsWith(".html"))
                 {
-                    webBrowser.Navigate(new Uri(string.Format("file:///{0}", p)));
+                    webBrowser.Navigate(new Uri(string.Format("file:///{0}", pageFile)));
                 }
                 else
                 {
-                    StreamReader streamReader = new StreamReader(p);
+                    StreamReader streamReader = new StreamReader(pageFile);
                     string line;
                     string url = string.Empty;
                     while ((line = streamReader.ReadLine()) != null)

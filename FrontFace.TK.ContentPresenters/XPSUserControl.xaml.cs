@@ -63,8 +63,7 @@ namespace branolix.FrontFace.TK.ContentPresenters
                 (int)controlToRender.ActualHeight,
                 Interop.GetDPI().X,
                 Interop.GetDPI().Y, PixelFormats.Default);
-            Visual vis = controlToRender;
-            bmp.Render(vis);
+            bmp.Render(controlToRender);
             return bmp;
         }
 
@@ -110,11 +109,11 @@ namespace branolix.FrontFace.TK.ContentPresenters
         {
             try
             {
-                string p = Directory.EnumerateFiles(folder, "*.xps", SearchOption.TopDirectoryOnly).FirstOrDefault();
-                if (string.IsNullOrEmpty(p))
+                string xpsFile = Directory.EnumerateFiles(folder, "*.xps", SearchOption.TopDirectoryOnly).FirstOrDefault();
+                if (string.IsNullOrEmpty(xpsFile))
                     return false;
 
-                XpsDocument xpsDoc = new XpsDocument(p, System.IO.FileAccess.Read);
+                XpsDocument xpsDoc = new XpsDocument(xpsFile, System.IO.FileAccess.Read);
 
                 // Reset to page 0 before the new paginator is set, so the view does not start on a
                 // page taken from the previous document.

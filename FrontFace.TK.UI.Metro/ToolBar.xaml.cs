@@ -62,17 +62,17 @@ namespace branolix.FrontFace.TK.UI.Metro
             // Every page turn clears AllowShowingPINCodeDialog before the viewer moves.
             _ui.AllowShowingPINCodeDialog = false;
 
-            bool success = _ui.ContentViewer.CurrentUI.PreviousPage();
+            _ui.ContentViewer.Presenter.PreviousPage();
             // The counter is refreshed from the viewer whether or not the page changed, so it
             // shows the actual index.
-            _ui.SetPageCounter(_ui.ContentViewer.CurrentUI.CurrentPageIndex, _ui.ContentViewer.CurrentUI.PageCount);
+            _ui.SetPageCounter(_ui.ContentViewer.Presenter.CurrentPageIndex, _ui.ContentViewer.Presenter.PageCount);
         }
 
         public void NextPage()
         {
             _ui.AllowShowingPINCodeDialog = false;
-            bool success = _ui.ContentViewer.CurrentUI.NextPage();
-            _ui.SetPageCounter(_ui.ContentViewer.CurrentUI.CurrentPageIndex, _ui.ContentViewer.CurrentUI.PageCount);
+            _ui.ContentViewer.Presenter.NextPage();
+            _ui.SetPageCounter(_ui.ContentViewer.Presenter.CurrentPageIndex, _ui.ContentViewer.Presenter.PageCount);
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace branolix.FrontFace.TK.UI.Metro
 
         private void btnShowOSK_Click(object sender, RoutedEventArgs e)
         {
-            _ui.ContentViewer.CurrentUI.ToggleKeyboard();
+            _ui.ContentViewer.Presenter.ToggleKeyboard();
         }
     }
 }

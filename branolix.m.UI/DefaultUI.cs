@@ -67,7 +67,7 @@ namespace branolix.m.UI
                     contentWindow.Owner = kioskWindow;
             }
 
-            var presenter = ContentViewer.CurrentUI;
+            var presenter = ContentViewer.Presenter;
             if (!presenter.Load(item.FolderPath))
                 return;
 

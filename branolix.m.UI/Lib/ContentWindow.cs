@@ -14,10 +14,10 @@ namespace branolix.m.UI.Lib
     {
         internal ContentViewerSection(UserControl view)
         {
-            CurrentUI = FindPresenter(view);
+            Presenter = FindPresenter(view);
         }
 
-        public IContentPresenter CurrentUI { get; private set; }
+        public IContentPresenter Presenter { get; private set; }
 
         private static IContentPresenter FindPresenter(object element)
         {

@@ -29,7 +29,7 @@ namespace Kiosk.Shell
             this.InitializeComponent();
             wrongPasswordTimer.Interval = TimeSpan.FromMinutes(15);
             wrongPasswordTimer.Tick += wrongPasswordTimer_Tick;
-            this.Loaded += PINCode_Loaded;
+            this.Loaded += PinEntryWindow_Loaded;
         }
 
         /// <summary>
@@ -43,9 +43,9 @@ namespace Kiosk.Shell
             failedAttempts = 0;
         }
 
-        void PINCode_Loaded(object sender, RoutedEventArgs e)
+        void PinEntryWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            bool focused = pinBox.Focus();
+            pinBox.Focus();
         }
 
         /// <summary>
