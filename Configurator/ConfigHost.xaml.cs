@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using branolix.m.Sdk;
 using branolix.m.UI;
-using fwp = branolix.FrontFace.TK.Configurator.Properties;
+using Properties = branolix.FrontFace.TK.Configurator.Properties;
 
 namespace App.Dialogs
 {
@@ -50,7 +50,7 @@ namespace App.Dialogs
             AddPage("Menu", menuEditor = new MenuEditorView(this));
             AddPage("Kiosk settings", new ApplicationSettingsView(AppList));
 
-            SourceInitialized += (s, e) => WindowPlacementStore.RestorePlacement(new WindowInteropHelper(this).Handle, fwp.Settings.Default.WindowPlacement, this);
+            SourceInitialized += (s, e) => WindowPlacementStore.RestorePlacement(new WindowInteropHelper(this).Handle, Properties.Settings.Default.WindowPlacement, this);
             Closing += ConfigHost_Closing;
         }
 
@@ -96,8 +96,8 @@ namespace App.Dialogs
         {
             foreach (var page in BatchPages)
                 page.Finish();
-            fwp.Settings.Default.WindowPlacement = WindowPlacementStore.SavePlacement(new WindowInteropHelper(this).Handle);
-            fwp.Settings.Default.Save();
+            Properties.Settings.Default.WindowPlacement = WindowPlacementStore.SavePlacement(new WindowInteropHelper(this).Handle);
+            Properties.Settings.Default.Save();
         }
 
         /// <summary>

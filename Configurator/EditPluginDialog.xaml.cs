@@ -18,7 +18,7 @@ namespace App.Dialogs
     public partial class EditPluginDialog : Window
     {
         private Plugin currentPlugin;
-        private PluginInfo targetPlugin;
+        private PluginInfo currentPluginInfo;
 
         private string parameters;
         private string selectedPlugin;
@@ -46,8 +46,8 @@ namespace App.Dialogs
         /// </summary>
         void EditPluginDialog_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            var msgbox = EditorWindow.GetInstance();
-            msgbox.Close();
+            var helpWindow = EditorWindow.GetInstance();
+            helpWindow.Close();
         }
         #region properties
 
@@ -59,8 +59,8 @@ namespace App.Dialogs
 
         public PluginInfo CurrentPluginInfo
         {
-            get { return targetPlugin; }
-            set { this.targetPlugin = value; }
+            get { return currentPluginInfo; }
+            set { this.currentPluginInfo = value; }
     }
 
         public string Parameters
@@ -84,10 +84,10 @@ namespace App.Dialogs
         /// </summary>
         private void comboBoxPlugins_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var msgbox = EditorWindow.GetInstance();
+            var helpWindow = EditorWindow.GetInstance();
             var pluginInfo = this.PluginList.SelectedItem as PluginInfo;
 
-            msgbox.DataContext = pluginInfo;
+            helpWindow.DataContext = pluginInfo;
 
             if (pluginInfo != null)
             {
@@ -174,10 +174,10 @@ namespace App.Dialogs
         /// </summary>
         private void btnHelp_Click(object sender, RoutedEventArgs e)
         {
-            var msgbox = EditorWindow.GetInstance();
-            msgbox.Owner = GetWindow(this);
-            msgbox.DataContext = this.PluginList.SelectedItem;
-            msgbox.Show();
+            var helpWindow = EditorWindow.GetInstance();
+            helpWindow.Owner = GetWindow(this);
+            helpWindow.DataContext = this.PluginList.SelectedItem;
+            helpWindow.Show();
         }
     }
 }

@@ -14,19 +14,19 @@ namespace App.Dialogs
     /// </summary>
     public partial class UrlEntryDialog : Window
     {
-        private bool offlineMode;
+        private bool editMode;
 
         /// <summary>
-        /// offlineMode sets the title and decides whether SaveUrlToFile may overwrite the file.
+        /// editMode sets the title and decides whether SaveUrlToFile may overwrite the file.
         /// </summary>
-        public UrlEntryDialog(bool offlineMode = false)
+        public UrlEntryDialog(bool editMode = false)
         {
             InitializeComponent();
-            this.offlineMode = offlineMode;
+            this.editMode = editMode;
 
             var rm = new ResourceManager("branolix.m.Configurator.Resources.Strings", this.GetType().Assembly);
 
-            if (offlineMode)
+            if (editMode)
             {
                 this.Title = rm.GetString("EditStartupScreenDialogOfflineTitle");
             }
@@ -75,9 +75,9 @@ namespace App.Dialogs
                                 "url=" + this.UrlBox.Text;
             try
             {
-                // Online, an existing file is never overwritten. If start.conf and start_1.conf
+                // A new link never overwrites a file. If start.conf and start_1.conf
                 // exist, the text goes to start_2.conf.
-                if (!offlineMode)
+                if (!editMode)
                 {
                     string tempFile = startupConfFile;
                     if (File.Exists(tempFile))

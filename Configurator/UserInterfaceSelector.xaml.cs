@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using branolix.m.Sdk;
 using branolix.m.UI;
 
-using fwp = branolix.FrontFace.TK.Configurator.Properties;
+using Properties = branolix.FrontFace.TK.Configurator.Properties;
 
 namespace App.Dialogs
 {
@@ -17,18 +17,18 @@ namespace App.Dialogs
     /// </summary>
     public partial class UserInterfaceSelector : UserControl, IBatchProcessor
     {
-        private ConfigHost _interfaceForm;
+        private ConfigHost _host;
         private ApplicationsList _uiSettings;
-        private ApplicationsList _appsListUslUI;
+        private ApplicationsList _launcherSettings;
 
         #region Constructors and Destructors
-        public UserInterfaceSelector(ConfigHost interfaceForm)
+        public UserInterfaceSelector(ConfigHost host)
         {
             InitializeComponent();
-            _interfaceForm = interfaceForm;
+            _host = host;
 
             List<UIInfo> uiList = new List<UIInfo>();
-            string uiPath = fwp.Settings.Default.UserInterfacesPath;
+            string uiPath = Properties.Settings.Default.UserInterfacesPath;
             if (Path.IsPathRooted(uiPath) == false || uiPath == ".") // not rooted, so is relative to frontface.exe
                 uiPath = Path.Combine(SingleInstanceApp.CoreDirectory, uiPath);
             uiPath = Path.GetFullPath(uiPath);
@@ -45,14 +45,14 @@ namespace App.Dialogs
 
             UserInterfaceCombo.ItemsSource = uiList;
 
-            _appsListUslUI = ApplicationsList.LoadAppSettings(
+            _launcherSettings = ApplicationsList.LoadAppSettings(
                 Path.Combine(SingleInstanceApp.CoreDirectory, "bin\\globtool.frontface.ini"), 
                 true, 
                 false);
 
             // Assumes the core ini holds at least one application entry; an empty list throws here
             // and the selector cannot be built.
-            SettingsList defaultSetting = _appsListUslUI[0].DefaultSettings;
+            SettingsList defaultSetting = _launcherSettings[0].DefaultSettings;
 
             string path = defaultSetting["ExecutablePath"].GetValue<string>("select");
             // Paths that are not rooted, or that start with "%", are resolved against the core
@@ -75,7 +75,7 @@ namespace App.Dialogs
             
             if (uiInfo != null)
             {
-                _interfaceForm.SelectedUI = uiInfo;
+                _host.SelectedUI = uiInfo;
 
                 string applicationsListPath = Path.Combine(uiInfo.Directory, ".ini");
                 string applicationsListUserPath = Path.Combine(uiInfo.Directory, "user.ini");
@@ -147,8 +147,8 @@ namespace App.Dialogs
                 string relativeFilePath = Uri.UnescapeDataString(
                     new Uri(coreDir).MakeRelativeUri(new Uri(uiInfo.Path)).ToString().Replace('/', Path.DirectorySeparatorChar));
 
-                _appsListUslUI[0].DefaultSettings["ExecutablePath"].SetValue(relativeFilePath);
-                ApplicationsList.Save(_appsListUslUI, null, Path.Combine(SingleInstanceApp.CoreDirectory, "bin\\globtool.frontface.ini"), false, true);
+                _launcherSettings[0].DefaultSettings["ExecutablePath"].SetValue(relativeFilePath);
+                ApplicationsList.Save(_launcherSettings, null, Path.Combine(SingleInstanceApp.CoreDirectory, "bin\\globtool.frontface.ini"), false, true);
             }
         }
 

@@ -17,7 +17,7 @@ namespace ClockPlugin
         {
 			InitializeComponent();
 
-			grd.Margin = new Thickness(settings.Padding);
+			clockGrid.Margin = new Thickness(settings.Padding);
 			this.Background = new System.Windows.Media.SolidColorBrush(settings.BackgroundColor);
 			this.Foreground = new System.Windows.Media.SolidColorBrush(settings.ForegroundColor);
 
@@ -25,22 +25,22 @@ namespace ClockPlugin
 			{
 				if (settings.ShowDate)
 				{
-					grd.Children.Add(new AnalogWithDate(settings.DateFormat));
+					clockGrid.Children.Add(new AnalogWithDate(settings.DateFormat));
 				}
 				else
 				{
-					grd.Children.Add(new Analog());
+					clockGrid.Children.Add(new Analog());
 				}
 			}
 			else
 			{
 				if (settings.ShowDate)
 				{
-					grd.Children.Add(new DigitalWithDate(settings.TimeFormat, settings.DateFormat));
+					clockGrid.Children.Add(new DigitalWithDate(settings.TimeFormat, settings.DateFormat));
 				}
 				else
 				{
-					grd.Children.Add(new Digital(settings.TimeFormat));
+					clockGrid.Children.Add(new Digital(settings.TimeFormat));
 				}
 			}
 

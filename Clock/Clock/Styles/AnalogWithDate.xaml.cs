@@ -86,7 +86,7 @@ namespace Clock.Styles
 		public AnalogWithDate(string DateFormat)
         {
             InitializeComponent();
-			clck.DateFormat = DateFormat;
+			clock.DateFormat = DateFormat;
         }
     }
 }

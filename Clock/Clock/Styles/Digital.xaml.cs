@@ -8,7 +8,7 @@ namespace Clock.Styles
         public Digital(string TimeFormat)
         {
             InitializeComponent();
-            clck.TimeFormat = TimeFormat;
+            clock.TimeFormat = TimeFormat;
         }
     }
 
@@ -20,8 +20,8 @@ namespace Clock.Styles
         public DigitalWithDate(string TimeFormat, string DateFormat)
         {
             InitializeComponent();
-            clck.TimeFormat = TimeFormat;
-            clck.DateFormat = DateFormat;
+            clock.TimeFormat = TimeFormat;
+            clock.DateFormat = DateFormat;
         }
     }
 }
