@@ -21,7 +21,7 @@ namespace App.Dialogs
       bool? dialogResult = addKeyValueDialog.ShowDialog();
       // Continue only when the dialog returned true; false or null (closed) leaves the setting
       // unchanged.
-      if (!(dialogResult.GetValueOrDefault() & dialogResult.HasValue))
+      if (dialogResult != true)
         return;
       ResourceManager resourceManager = new ResourceManager(PluginSupport.StringPool.ReadString(92), this.GetType().Assembly);
       try
@@ -54,7 +54,7 @@ namespace App.Dialogs
       addKeyValueDialog.userNameTextBox.Text = selectedItem.Key;
       addKeyValueDialog.passwordTextBox.Text = selectedItem.Value;
       bool? dialogResult = addKeyValueDialog.ShowDialog();
-      if (!(dialogResult.GetValueOrDefault() & dialogResult.HasValue))
+      if (dialogResult != true)
         return;
       ResourceManager resourceManager = new ResourceManager(PluginSupport.StringPool.ReadString(92), this.GetType().Assembly);
       try

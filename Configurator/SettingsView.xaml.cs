@@ -31,7 +31,7 @@ namespace App.Dialogs
       }
       bool? dialogResult = openFileDialog.ShowDialog();
       // Cancel or close leaves the setting unchanged.
-      if (!(dialogResult.GetValueOrDefault() & dialogResult.HasValue))
+      if (dialogResult != true)
         return;
       path = new FilePath();
       path.Path = openFileDialog.FileName;
