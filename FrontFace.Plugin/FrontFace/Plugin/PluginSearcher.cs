@@ -16,29 +16,29 @@ namespace FrontFace.Plugin
 		/// </summary>
 		public static List<PluginInfo> FindPlugins(string directory)
 		{
-			List<PluginInfo> req = new List<PluginInfo>();
+			List<PluginInfo> plugins = new List<PluginInfo>();
 
 			if (!Directory.Exists(directory))
-				return req;
+				return plugins;
 
 			var files = Directory.EnumerateFiles(directory, PluginSupport.StringPool.ReadString(1), SearchOption.AllDirectories);
 
 			foreach (var filePath in files)
 			{
-				var req2 = IsPlugin(filePath);
-				if (req2 != null)
+				var pluginInfo = IsPlugin(filePath);
+				if (pluginInfo != null)
 				{
 					// Replace removes every occurrence of the folder text in the path, not only
 					// the leading one.
-					req2.Path = req2.Path.Replace(directory, string.Empty);
-					req2.Path = req2.Path.TrimStart(PluginSupport.StringPool.ReadString(12).ToCharArray());
-					req2.Path = Path.Combine(PluginSupport.StringPool.ReadString(15), PluginSupport.StringPool.ReadString(20), req2.Path);
-					req2.FullPath = filePath;
-					req.Add(req2);
+					pluginInfo.Path = pluginInfo.Path.Replace(directory, string.Empty);
+					pluginInfo.Path = pluginInfo.Path.TrimStart(PluginSupport.StringPool.ReadString(12).ToCharArray());
+					pluginInfo.Path = Path.Combine(PluginSupport.StringPool.ReadString(15), PluginSupport.StringPool.ReadString(20), pluginInfo.Path);
+					pluginInfo.FullPath = filePath;
+					plugins.Add(pluginInfo);
 				}
 			}
 
-			return req;
+			return plugins;
 		}
 
 		public static PluginInfo IsPlugin(string assemblyPath)
